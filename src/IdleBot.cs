@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Requires a PlayerOnline component, which Unity adds when this is attached.
+/// </summary>
+[RequireComponent(typeof(PlayerOnline))]
+public class IdleBot : Bot {
+}
