@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class CombatUtils
@@ -54,7 +55,7 @@ public static class CombatUtils
 
 		for (int i = 0; i < target.Neighbours.Count; i++)
 		{
-			Field field = target.Neighbours[i];
+			Field field = target.Neighbours.ElementAt(i);
 			float distance = Vector2.Distance(source.transform.position, field.transform.position);
 
 			if (distance < closestDistance && checker(field))
@@ -75,7 +76,7 @@ public static class CombatUtils
 
 	public static bool IsIsolated(CharacterData target, int distance)
 	{
-		List<Field> fields = target.Field.BFS.FieldsWithinDistance(distance, DistanceMeasureMethod.STRAIGHT_LINE);
+		List<Field> fields = new List<Field>(target.Field.BFS.FieldsWithinDistance(distance, DistanceMeasureMethod.STRAIGHT_LINE));
 
 		for (int i = 0; i < fields.Count; i++)
 		{

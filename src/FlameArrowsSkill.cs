@@ -76,7 +76,7 @@ public class FlameArrowsSkill : CustomRangeSkill {
         foreach (var t in targets) {
             var projectileGo = Instantiate(projectilePrefab, avatar.transform.position, Quaternion.identity);
             projectileGos.Add(projectileGo);
-            projectiles.Add(MovementUtils.Move(projectileGo, t, posNotWorld: false));
+            projectiles.Add(MovementUtils.Move(projectileGo, t, shouldRotate: false));
         }
 
         var flyAction = new ParallelCoroutine(projectiles);

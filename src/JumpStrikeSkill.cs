@@ -43,7 +43,7 @@ public class JumpStrikeSkill : CustomRangeSkill {
     /// and cost, so only reach and other rules apply.
     /// </summary>
     bool CheckField(Field field, Field target) {
-        return (field.Character == null || field.Character == Caster) && !field.IsBlocked && Caster.AttackSkill.CanPerform(target, field, exceptions: new Skill.Validation[] { Validation.COOLDOWN, Validation.COST });
+        return (field.Character == null || field.Character == Caster) && !field.IsBlocked && Caster.AttackSkill.CanPerform(target, field, ignore: new Skill.Validation[] { Validation.COOLDOWN, Validation.COST });
     }
 
     /// <summary>

@@ -176,7 +176,7 @@ public class MatchmakerClient : BaseBehaviour
                     return "127.0.0.1";
                 case DebugUtils.BuildType.LAN:
                     return DebugUtils.lanAddress;
-                case DebugUtils.BuildType.GCP:
+                case DebugUtils.BuildType.ONLINE:
                 default:
                     return "203.0.113.10";
             }

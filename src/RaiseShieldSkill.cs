@@ -39,7 +39,7 @@ public class RaiseShieldSkill : Skill
         // Swapped here and reverted by RaisedShieldEffect when the effect ends.
         Caster.Avatar.Animator.runtimeAnimatorController = raisedShieldAnimator;
         // Keeps the animation entry alive until the skill signals finish.
-        while (!ShouldFinish)
+        while (!PerformFinished)
             yield return null;
     }
 }

@@ -272,6 +272,11 @@ public abstract class Skill : BaseNetworkBehaviour, IHasDescription
         CallCmdPerform(target.gameObject);
     }
 
+    public void CallCmdPerform(GameObject target)
+    {
+        CmdPerform(target);
+    }
+
     [Command]
     private void CmdPerform(GameObject target)
     {

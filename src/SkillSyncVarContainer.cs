@@ -179,4 +179,11 @@ public class SkillSyncVarContainer : BaseNetworkBehaviour
         this.CooldownLeftHook(this.cooldownLeft);
 		this.PerformFinishedHook(this.performFinished);
 	}
+
+    // The SyncVar setters UNet's weaver writes. They only store the value: the hooks call them.
+    public GameObject NetworkcasterGO { get { return this.casterGO; } set { this.casterGO = value; } }
+    public bool Networkdisabled { get { return this.disabled; } set { this.disabled = value; } }
+    public float Networkcost { get { return this.cost; } set { this.cost = value; } }
+    public int NetworkcooldownLeft { get { return this.cooldownLeft; } set { this.cooldownLeft = value; } }
+    public bool NetworkperformFinished { get { return this.performFinished; } set { this.performFinished = value; } }
 }

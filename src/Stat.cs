@@ -28,6 +28,13 @@ public abstract partial class Stat : BaseNetworkBehaviour {
         }
     }
 
+    /// <summary>
+    /// Gives the bonus value to store; a subclass may adjust it.
+    /// </summary>
+    protected virtual float OnBeforeBonusValueChange(float newValue) {
+        return newValue;
+    }
+
     public float BaseValue {
         get {
             return baseValue;

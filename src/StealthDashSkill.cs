@@ -32,7 +32,7 @@ public class StealthDashSkill : Skill
 
         // Casting fails if any enemy on an unblocked field is within detection range of the
         // destination, since stealth would end at once.
-        foreach (var field in target.BFS.FieldsWithinDistance(stealthEffectPrefab.DetectionRange))
+        foreach (var field in target.BFS.FieldsWithinDistance(stealthEffectPrefab.DetectionRange, DistanceMeasureMethod.STRAIGHT_LINE))
         {
             if (field.Character != null && field.Character.OwnerPlayer != this.Owner && !field.IsBlocked)
             {

@@ -31,6 +31,13 @@ public abstract partial class VolatileStat : Stat {
         currentValue = Mathf.Min(Value, currentValue);
     }
 
+    /// <summary>
+    /// Gives the current value to store before clamping; a subclass may adjust it.
+    /// </summary>
+    protected virtual float OnBeforeCurrentValueChange(float newValue) {
+        return newValue;
+    }
+
     public float CurrentValue {
         get {
             return currentValue;
