@@ -48,7 +48,7 @@ public class Field : BoardNetworkBehaviour
     private bool isBlocked;
 
     /** The list of obstacles present on this field */
-    private SyncListBool obstacles = new SyncListBool();
+    private SyncListBool obstacles = new SyncListBool { false, false, false, false, false, false };
 
     private BFS bfs;
     /// <summary>

@@ -123,7 +123,12 @@ namespace UnityEngine
         {
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in required.Types)
-                    if (GetComponent(t) == null) AddComponent(t);
+                    if (GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+            if (type.IsAbstract)
+            {
+                Debug.LogError("Adding component failed: " + type.Name + " is abstract.");
+                return null;
+            }
             var component = AddComponentInternal(type);
             if (notifiedActive) Engine.Activate(component);
             return component;
