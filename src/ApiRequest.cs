@@ -110,6 +110,10 @@ public abstract class ApiRequest
     {
         get
         {
+            if (DebugUtils.CurrentBuildType == DebugUtils.BuildType.OFFLINE)
+            {
+                return DebugUtils.offlineApiAddress;
+            }
             // A beta build uses the staging base address.
             if (DebugUtils.IsBeta)
             {
