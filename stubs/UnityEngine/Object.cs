@@ -111,6 +111,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Active itself and in every parent: what counts inside a prefab, which is never in the scene.</summary>
+        internal bool ActiveChain()
+        {
+            return activeState && !destroyed && (transform.parent == null || transform.parent.gameObject.ActiveChain());
+        }
+
         public void SetActive(bool value)
         {
             activeState = value;
@@ -155,7 +161,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return transform.SelfAndDescendants().Select(t => t.gameObject)
-                .Where(g => includeInactive || g.activeInHierarchy || g == this && g.isPrefab)
+                .Where(g => includeInactive || g.activeInHierarchy || g.transform.root.gameObject.isPrefab && g.ActiveChain())
                 .SelectMany(g => g.GetComponents<T>()).ToArray();
         }
 

@@ -1,0 +1,175 @@
+// The start's typed commands, in place of a screen and a finger: each line names an action and the
+// objects it acts on. Objects are named by name or by the end of their path (Parent/child).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class Commands
+{
+    public const string Help =
+        "call <object> <method> [args...]   call a public method of a script on the object (what a button does)\n" +
+        "type <object> <text...>            type text into an input field or text\n" +
+        "tap <object>                       press and release a finger on the object\n" +
+        "drag <from> <to> [via...]          press on one object, pass over the others, release on the last\n" +
+        "key <KeyCode>                      press a key for one frame\n" +
+        "wait <frames> | wait <seconds>s    let the game run\n" +
+        "show                               print the texts on screen\n" +
+        "pause | resume                     the application goes to the background and back\n" +
+        "quit";
+
+    private readonly TextWriter output;
+
+    public Commands(TextWriter output)
+    {
+        this.output = output;
+    }
+
+    /// <summary>Carries out one line; false when it asks to quit.</summary>
+    public bool Run(string line)
+    {
+        var words = Split(line);
+        if (words.Count == 0) return true;
+        try
+        {
+            switch (words[0])
+            {
+                case "call": Call(Object(words, 1), words[2], words.Skip(3).ToArray()); break;
+                case "type": Type(Object(words, 1), string.Join(" ", words.Skip(2))); break;
+                case "tap": Drag(new[] { Object(words, 1) }); break;
+                case "drag": Drag(Enumerable.Range(1, words.Count - 1).Select(i => Object(words, i)).ToArray()); break;
+                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Engine.Frame(); break;
+                case "wait": Wait(words.Count > 1 ? words[1] : "1"); break;
+                case "show": Show(); break;
+                case "pause": Engine.Broadcast("OnApplicationPause", true); break;
+                case "resume": Engine.Broadcast("OnApplicationPause", false); break;
+                case "help": output.WriteLine(Help); break;
+                case "quit": return false;
+                default: output.WriteLine("error: unknown command '" + words[0] + "' (help lists them)"); break;
+            }
+        }
+        catch (CommandException e)
+        {
+            output.WriteLine("error: " + e.Message);
+        }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
+        {
+            output.WriteLine("error: " + e.Message);
+        }
+        return true;
+    }
+
+    private class CommandException : Exception
+    {
+        public CommandException(string message) : base(message) { }
+    }
+
+    private static List<string> Split(string line)
+    {
+        var words = new List<string>();
+        var quoted = false;
+        var word = "";
+        foreach (var c in line.Trim() + " ")
+        {
+            if (c == '"') quoted = !quoted;
+            else if (c == ' ' && !quoted)
+            {
+                if (word.Length > 0) words.Add(word);
+                word = "";
+            }
+            else word += c;
+        }
+        return words;
+    }
+
+    private static GameObject Object(List<string> words, int index)
+    {
+        if (words.Count <= index) throw new CommandException("an object name is missing");
+        var found = Wiring.Find(words[index]);
+        if (found == null) throw new CommandException("no active object named '" + words[index] + "'");
+        return found;
+    }
+
+    private void Call(GameObject target, string method, string[] args)
+    {
+        foreach (var component in target.GetComponents<MonoBehaviour>())
+            foreach (var m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            {
+                var parameters = m.GetParameters();
+                if (m.Name != method || parameters.Length != args.Length) continue;
+                var values = parameters.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                var result = m.Invoke(component, values);
+                if (m.ReturnType != typeof(void)) output.WriteLine(result);
+                Engine.Frame();
+                return;
+            }
+        throw new CommandException("'" + target.name + "' has no public method " + method + " taking " + args.Length + " arguments");
+    }
+
+    private static object Convert(string text, System.Type type)
+    {
+        if (type.IsEnum) return Enum.Parse(type, text, true);
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    private static void Type(GameObject target, string text)
+    {
+        var input = target.GetComponent<InputField>();
+        if (input != null) input.text = text;
+        else if (target.GetComponent<Text>() != null) target.GetComponent<Text>().text = text;
+        else throw new CommandException("'" + target.name + "' takes no text");
+        Engine.Frame();
+    }
+
+    /// <summary>A finger down on the first object, over the others in turn, and up on the last.</summary>
+    private static void Drag(GameObject[] path)
+    {
+        var data = new PointerEventData(EventSystem.current) { pointerPress = path[0] };
+        EventSystem.Execute<IPointerDownHandler>(path[0], data, (h, d) => h.OnPointerDown(d));
+        Engine.Frame();
+        for (int i = 1; i < path.Length; i++)
+        {
+            EventSystem.Execute<IPointerExitHandler>(path[i - 1], data, (h, d) => h.OnPointerExit(d));
+            data.pointerEnter = path[i];
+            EventSystem.Execute<IPointerEnterHandler>(path[i], data, (h, d) => h.OnPointerEnter(d));
+            Engine.Frame();
+        }
+        var last = path[path.Length - 1];
+        data.pointerCurrentRaycast = new UnityEngine.EventSystems.RaycastResult { gameObject = last };
+        EventSystem.Execute<IPointerUpHandler>(last, data, (h, d) => h.OnPointerUp(d));
+        if (last == path[0]) EventSystem.Execute<IPointerClickHandler>(last, data, (h, d) => h.OnPointerClick(d));
+        Engine.Frame();
+    }
+
+    private static void Wait(string amount)
+    {
+        if (amount.EndsWith("s"))
+        {
+            var until = Time.time + float.Parse(amount.TrimEnd('s'), CultureInfo.InvariantCulture);
+            Engine.RunUntil(() => Time.time >= until, 600);
+        }
+        else
+        {
+            var frames = int.Parse(amount);
+            var end = Engine.FrameCount + frames;
+            Engine.RunUntil(() => Engine.FrameCount >= end, 600);
+        }
+    }
+
+    /// <summary>The texts of the active objects, each with its path, in the scene's order.</summary>
+    private void Show()
+    {
+        foreach (var go in Engine.Objects().Where(g => g.activeInHierarchy))
+        {
+            foreach (var text in go.GetComponents<Text>().Where(t => t.enabled && t.text.Length > 0))
+                output.WriteLine(Wiring.PathOf(go.transform) + ": " + text.text.Replace("\n", " | "));
+            foreach (var input in go.GetComponents<InputField>())
+                output.WriteLine(Wiring.PathOf(go.transform) + " [input]: " + input.text);
+        }
+    }
+}

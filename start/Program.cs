@@ -1,0 +1,55 @@
+// The start: does the Unity player's part for the game's scripts. It reads the settings, starts
+// the backend and matchmaker stand-ins (unless they already run), builds the menu scene, calls
+// MenuController.CheckVersionCode as the scene did, then runs frames and takes typed commands.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        var settings = new Settings(args);
+        Configure(settings);
+        Engine.RealTime = true;
+        MenuScene.Build();
+        if (settings.Wiki)
+        {
+            MenuScene.RunWikiGenerator();
+            return 0;
+        }
+        MenuScene.Start();
+
+        var lines = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) lines.Add(line);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        var commands = new Commands(Console.Out);
+        Console.WriteLine("Ready. Type help for the commands.");
+        while (!Engine.QuitRequested)
+        {
+            if (lines.TryTake(out var line))
+            {
+                if (!commands.Run(line)) break;
+            }
+            else if (lines.IsCompleted) break;
+            else Engine.Frame();
+        }
+        return 0;
+    }
+
+    /// <summary>The settings the game's scripts and the stand-ins read.</summary>
+    public static void Configure(Settings settings)
+    {
+        DebugUtils.buildType = settings.BuildType;
+        DebugUtils.offlineApiAddress = "http://127.0.0.1:" + settings.ApiPort + "/";
+        Application.version = settings.Version;
+        PlayerPrefs.Folder = settings.PrefsFolder;
+        Facebook.Unity.FB.TestUserToken = settings.FacebookToken;
+    }
+}
