@@ -18,6 +18,7 @@ public class Commands
         "tap <object>                       press and release a finger on the object\n" +
         "drag <from> <to> [via...]          press on one object, pass over the others, release on the last\n" +
         "key <KeyCode>                      press a key for one frame\n" +
+        "open <object> | close <object>     show or hide an object, as a button wired to it does\n" +
         "wait <frames> | wait <seconds>s    let the game run\n" +
         "show                               print the texts on screen\n" +
         "pause | resume                     the application goes to the background and back\n" +
@@ -43,6 +44,8 @@ public class Commands
                 case "type": Type(Object(words, 1), string.Join(" ", words.Skip(2))); break;
                 case "tap": Drag(new[] { Object(words, 1) }); break;
                 case "drag": Drag(Enumerable.Range(1, words.Count - 1).Select(i => Object(words, i)).ToArray()); break;
+                case "open": SetActive(words, true); break;
+                case "close": SetActive(words, false); break;
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Engine.Frame(); break;
                 case "wait": Wait(words.Count > 1 ? words[1] : "1"); break;
                 case "show": Show(); break;
@@ -93,6 +96,14 @@ public class Commands
         var found = Wiring.Find(words[index]);
         if (found == null) throw new CommandException("no active object named '" + words[index] + "'");
         return found;
+    }
+
+    private static void SetActive(List<string> words, bool active)
+    {
+        var target = words.Count > 1 ? Wiring.Find(words[1], false) : null;
+        if (target == null) throw new CommandException("no object named '" + (words.Count > 1 ? words[1] : "") + "'");
+        target.SetActive(active);
+        Engine.Frame();
     }
 
     private void Call(GameObject target, string method, string[] args)
@@ -161,15 +172,23 @@ public class Commands
         }
     }
 
-    /// <summary>The texts of the active objects, each with its path, in the scene's order.</summary>
+    /// <summary>The texts on screen, each with its object's path, in the scene's order: active, not
+    /// scaled to nothing (a closed dialog) and not faded out.</summary>
     private void Show()
     {
-        foreach (var go in Engine.Objects().Where(g => g.activeInHierarchy))
+        foreach (var go in Engine.Objects().Where(g => g.activeInHierarchy && Visible(g.transform)))
         {
-            foreach (var text in go.GetComponents<Text>().Where(t => t.enabled && t.text.Length > 0))
+            foreach (var text in go.GetComponents<Text>().Where(t => t.enabled && t.text.Length > 0 && t.color.a > 0.01f))
                 output.WriteLine(Wiring.PathOf(go.transform) + ": " + text.text.Replace("\n", " | "));
             foreach (var input in go.GetComponents<InputField>())
                 output.WriteLine(Wiring.PathOf(go.transform) + " [input]: " + input.text);
         }
+    }
+
+    private static bool Visible(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (Mathf.Abs(t.localScale.x) < 0.05f) return false;
+        return true;
     }
 }

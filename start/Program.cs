@@ -12,6 +12,7 @@ public static class Program
     {
         var settings = new Settings(args);
         Configure(settings);
+        if (settings.StartServers && !settings.Wiki) StartServers(settings);
         Engine.RealTime = true;
         MenuScene.Build();
         if (settings.Wiki)
@@ -42,6 +43,19 @@ public static class Program
         }
         return 0;
     }
+
+    /// <summary>The backend API and matchmaker stand-ins, on this machine's loopback.</summary>
+    public static (Servers.Backend backend, Servers.Matchmaker matchmaker) StartServers(Settings settings)
+    {
+        var backend = new Servers.Backend(settings.ApiPort) { VersionCode = settings.ServerVersion };
+        backend.Start();
+        var matchmaker = new Servers.Matchmaker(MatchmakerPort, backend.NameForSession, "127.0.0.1", settings.MatchPort);
+        matchmaker.Start();
+        return (backend, matchmaker);
+    }
+
+    /// <summary>The port MatchmakerClient connects to.</summary>
+    public const int MatchmakerPort = 8888;
 
     /// <summary>The settings the game's scripts and the stand-ins read.</summary>
     public static void Configure(Settings settings)

@@ -79,12 +79,15 @@ public static class Wiring
         return null;
     }
 
-    /// <summary>Every object in the scene, or under a root, whose name or path ends with the given one.</summary>
+    /// <summary>The object in the scene whose name or path ends with the given one, the least deep
+    /// first; "name#2" is the third such object in the scene's order.</summary>
     public static GameObject Find(string path, bool activeOnly = true)
     {
-        var parts = path.Split('/');
-        return Engine.Objects().Where(g => !activeOnly || g.activeInHierarchy)
-            .Where(g => Matches(g.transform, parts)).OrderBy(g => Depth(g.transform)).FirstOrDefault();
+        var hash = path.LastIndexOf('#');
+        var index = hash > 0 && int.TryParse(path.Substring(hash + 1), out var n) ? n : -1;
+        var parts = (index < 0 ? path : path.Substring(0, hash)).Split('/');
+        var found = Engine.Objects().Where(g => !activeOnly || g.activeInHierarchy).Where(g => Matches(g.transform, parts));
+        return index < 0 ? found.OrderBy(g => Depth(g.transform)).FirstOrDefault() : found.Skip(index).FirstOrDefault();
     }
 
     private static bool Matches(Transform t, string[] parts)

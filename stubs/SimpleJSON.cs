@@ -104,7 +104,7 @@ namespace SimpleJSON
 
         public static implicit operator JSONNode(string s) => s == null ? JSONData.CreateNull() : new JSONData(s);
 
-        public static implicit operator string(JSONNode node) => node is null ? null : node.Value;
+        public static implicit operator string(JSONNode node) => node == null ? null : node.Value;
 
         public static implicit operator JSONNode(int i) => new JSONData(i);
 

@@ -1,0 +1,114 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : MenuTest
+{
+    [Fact]
+    public void TheVersionCheckShowsTheLoginUI()
+    {
+        Shows("Login/label: Welcome!");
+        Assert.DoesNotContain("NewVersionWindow", Screen);
+    }
+}
+
+public class NewVersionTests : MenuTest
+{
+    public NewVersionTests() : base("--server-version=2.0") { }
+
+    [Fact]
+    public void AnotherVersionShowsTheNewVersionWindow()
+    {
+        Shows("NewVersionWindow/label");
+        Assert.DoesNotContain("Welcome!", Screen);
+    }
+}
+
+public class NoBackendTests : MenuTest
+{
+    public NoBackendTests() : base("--api-port=1") { }
+
+    [Fact]
+    public void NoBackendShowsTheNoInternetWindow()
+    {
+        Shows("NoInternetWindow/label");
+    }
+}
+
+public class LoginTests : MenuTest
+{
+    protected void CreateAccount(string email, string password, string name)
+    {
+        Shows("Welcome!");
+        Do("open CreateAccount");
+        Do("type CreateAccount/emailText " + email);
+        Do("type CreateAccount/passwordText " + password);
+        Do("type CreateAccount/nameText " + name);
+        Do("call CreateAccount SendRequest");
+    }
+
+    protected void LogIn(string email, string password)
+    {
+        Do("open EmailLogin");
+        Do("type EmailLogin/emailText " + email);
+        Do("type EmailLogin/passwordText " + password);
+        Do("call EmailLogin SendRequest");
+    }
+
+    [Fact]
+    public void ANewAccountLogsInToTheMenuAndOffersTheTutorial()
+    {
+        CreateAccount("ann@example.org", "secret", "Ann");
+        Shows("FirstLoginWindow/label");
+        Until(() => MatchmakerClient.Instance.IsLoggedIn);
+        Assert.Contains("Gold/text: 400", Screen);
+        Assert.DoesNotContain("Welcome!", Screen);
+    }
+
+    [Fact]
+    public void ATakenEmailOrAnEmptyFieldShowsTheServersWarning()
+    {
+        CreateAccount("ann@example.org", "secret", "Ann");
+        Until(() => MatchmakerClient.Instance.IsLoggedIn);
+        Do("call Help Logout");
+        Shows("Welcome!");
+
+        CreateAccount("ann@example.org", "other", "Annie");
+        Shows("CreateAccount/warningRoot");
+        Assert.Contains("already exists", Screen);
+        Do("type CreateAccount/nameText \"\"");
+        Do("type CreateAccount/emailText bob@example.org");
+        Do("call CreateAccount SendRequest");
+        Shows("name");
+        Assert.False(MatchmakerClient.Instance.IsLoggedIn);
+    }
+
+    [Fact]
+    public void EmailLoginAndAWrongPassword()
+    {
+        CreateAccount("ann@example.org", "secret", "Ann");
+        Until(() => MatchmakerClient.Instance.IsLoggedIn);
+        Do("call Help Logout");
+        Shows("Welcome!");
+
+        LogIn("ann@example.org", "wrong");
+        Shows("EmailLogin/warningRoot");
+        LogIn("ann@example.org", "secret");
+        Until(() => MatchmakerClient.Instance.IsLoggedIn);
+        Shows("Gold/text: 400");
+        Assert.DoesNotContain("FirstLoginWindow", Screen);
+    }
+
+    [Fact]
+    public void TheNextStartLogsInWithTheSavedToken()
+    {
+        CreateAccount("ann@example.org", "secret", "Ann");
+        Until(() => MatchmakerClient.Instance.IsLoggedIn);
+
+        MatchmakerClient.Instance.Disconnect();
+        Engine.Reset();
+        MenuScene.Build();
+        MenuScene.Start();
+        Until(() => MatchmakerClient.Instance != null && MatchmakerClient.Instance.IsLoggedIn);
+        Shows("Gold/text: 400");
+    }
+}

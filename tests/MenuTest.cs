@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The menu scene as the start builds it, with the backend and matchmaker stand-ins running, driven
+/// by the start's own commands.
+/// </summary>
+public abstract class MenuTest : SceneTest
+{
+    protected readonly Settings settings;
+    private readonly (Servers.Backend backend, Servers.Matchmaker matchmaker) servers;
+
+    protected MenuTest(params string[] args)
+    {
+        var port = FreePort();
+        settings = new Settings(args);
+        Program.Configure(new Settings(Append(args, "--api-port=" + port, "--prefs=" + PlayerPrefs.Folder)));
+        servers = Program.StartServers(new Settings(Append(args, "--api-port=" + port)));
+        MenuScene.Build();
+        MenuScene.Start();
+    }
+
+    public override void Dispose()
+    {
+        servers.matchmaker.Stop();
+        servers.backend.Stop();
+        DebugUtils.unlimitedMode = false;
+        base.Dispose();
+    }
+
+    private static string[] Append(string[] args, params string[] more)
+    {
+        var all = new string[args.Length + more.Length];
+        more.CopyTo(all, 0);
+        args.CopyTo(all, more.Length);
+        return all;
+    }
+
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    /// <summary>Carries out a line as the start does, giving back what it printed.</summary>
+    protected string Do(string line)
+    {
+        var output = new StringWriter();
+        new Commands(output).Run(line);
+        return output.ToString();
+    }
+
+    protected string Screen { get { return Do("show"); } }
+
+    /// <summary>Runs frames until the screen shows the text.</summary>
+    protected void Shows(string text)
+    {
+        string screen = null;
+        Assert.True(Engine.RunUntil(() => (screen = Screen).Contains(text), 10), "not on screen: " + text + "\n" + screen);
+    }
+
+    protected void Until(Func<bool> condition)
+    {
+        Assert.True(Engine.RunUntil(condition, 10));
+    }
+}
