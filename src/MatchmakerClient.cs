@@ -92,7 +92,7 @@ public class MatchmakerClient : BaseBehaviour
     /// <summary>
     /// Public key in .NET XML form, loaded once in OnAwake.
     /// </summary>
-    private string xmlRSAKey = "<RSAKeyValue><Modulus>YOUR_RSA_MODULUS</Modulus><Exponent>YOUR_RSA_EXPONENT</Exponent></RSAKeyValue>";
+    private string xmlRSAKey = "<RSAKeyValue><Modulus>mBbiJ9ejSMMyl7LSGgi5hAZ/YlI5vJCdrx22uP6ofiJJE4x5zrWDHcOx9KibNEI9sADxL/9u/+y+9V6WU7/7PyrD5gcf06aeWgdpBaUd0ctjEuhYVCBUkl4NHjTnlK4K20qG/KhAo/l9ne0ou6otBID3Ju2QZw3byfT8yvxqjIBWW/9NXQJbJW9tr+412P796eHe+9FLJ5jxP12rhipvyr4d8yhiJjNgfX86oK9ygKSWlMFaQcirQcOQxY+SU5gaQtzaxFTWkkyUKCpFAMWZJmzzSNKbIqFlKQRVPn7Nv4eHBqtYFPBE8LR1cCruPvWZJqOgGYUOIi6Esl3tKa4PfQ==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
     private bool loggedIn;
     private bool connected;
     private int retry;

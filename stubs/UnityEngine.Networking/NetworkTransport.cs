@@ -2,7 +2,8 @@
 // connection is a handshake (connect, accept), then data datagrams, then a disconnect datagram.
 // ReceiveFromHost gives one event a call: Connect, Data, Disconnect or Nothing. A connect that no
 // one answers within ConnectTimeout seconds ends in a Disconnect, reported without an error as a
-// lost link is.
+// lost link is. One lock covers every call, so a server on its own thread and the game's main
+// thread may each use their own host.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,6 +58,7 @@ namespace UnityEngine.Networking
 
         private static readonly Dictionary<int, Host> hosts = new Dictionary<int, Host>();
         private static int nextHostId;
+        private static readonly object sync = new object();
 
         public static bool IsStarted { get; private set; }
 
@@ -64,79 +66,100 @@ namespace UnityEngine.Networking
 
         public static void Shutdown()
         {
-            foreach (var id in hosts.Keys.ToList()) RemoveHost(id);
-            IsStarted = false;
+            lock (sync)
+            {
+                foreach (var id in hosts.Keys.ToList()) RemoveHost(id);
+                IsStarted = false;
+            }
         }
 
         public static int AddHost(HostTopology topology, int port = 0)
         {
-            var socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
-            // Linux reports a refused datagram as an error on the next receive; that is how a
-            // connect to a port no one listens on is seen.
-            hosts[nextHostId] = new Host { Socket = socket, MaxConnections = topology.MaxDefaultConnections };
-            return nextHostId++;
+            lock (sync)
+            {
+                var socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
+                // Linux reports a refused datagram as an error on the next receive; that is how a
+                // connect to a port no one listens on is seen.
+                hosts[nextHostId] = new Host { Socket = socket, MaxConnections = topology.MaxDefaultConnections };
+                return nextHostId++;
+            }
         }
 
         public static bool RemoveHost(int hostId)
         {
-            if (!hosts.TryGetValue(hostId, out var host)) return false;
-            foreach (var c in host.Connections.Values.Where(c => c.Open)) SendRaw(host, c.Remote, Bye, null, 0);
-            host.Socket.Dispose();
-            hosts.Remove(hostId);
-            return true;
+            lock (sync)
+            {
+                if (!hosts.TryGetValue(hostId, out var host)) return false;
+                foreach (var c in host.Connections.Values.Where(c => c.Open)) SendRaw(host, c.Remote, Bye, null, 0);
+                host.Socket.Dispose();
+                hosts.Remove(hostId);
+                return true;
+            }
         }
 
         public static int Connect(int hostId, string address, int port, int exceptionConnectionId, out byte error)
         {
-            error = (byte)NetworkError.Ok;
-            if (!hosts.TryGetValue(hostId, out var host)) { error = (byte)NetworkError.WrongHost; return 0; }
-            if (!IPAddress.TryParse(address, out var ip)) { error = (byte)NetworkError.DNSFailure; return 0; }
-            var id = host.NextId++;
-            var connection = new Connection { Remote = new IPEndPoint(ip, port), Started = DateTime.UtcNow };
-            host.Connections[id] = connection;
-            SendRaw(host, connection.Remote, Hello, null, 0);
-            return id;
+            lock (sync)
+            {
+                error = (byte)NetworkError.Ok;
+                if (!hosts.TryGetValue(hostId, out var host)) { error = (byte)NetworkError.WrongHost; return 0; }
+                if (!IPAddress.TryParse(address, out var ip)) { error = (byte)NetworkError.DNSFailure; return 0; }
+                var id = host.NextId++;
+                var connection = new Connection { Remote = new IPEndPoint(ip, port), Started = DateTime.UtcNow };
+                host.Connections[id] = connection;
+                SendRaw(host, connection.Remote, Hello, null, 0);
+                return id;
+            }
         }
 
         public static bool Disconnect(int hostId, int connectionId, out byte error)
         {
-            error = (byte)NetworkError.Ok;
-            if (!hosts.TryGetValue(hostId, out var host) || !host.Connections.TryGetValue(connectionId, out var c))
+            lock (sync)
             {
-                error = (byte)NetworkError.WrongConnection;
-                return false;
+                error = (byte)NetworkError.Ok;
+                if (!hosts.TryGetValue(hostId, out var host) || !host.Connections.TryGetValue(connectionId, out var c))
+                {
+                    error = (byte)NetworkError.WrongConnection;
+                    return false;
+                }
+                SendRaw(host, c.Remote, Bye, null, 0);
+                host.Connections.Remove(connectionId);
+                return true;
             }
-            SendRaw(host, c.Remote, Bye, null, 0);
-            host.Connections.Remove(connectionId);
-            return true;
         }
 
         public static bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error)
         {
-            error = (byte)NetworkError.Ok;
-            if (!hosts.TryGetValue(hostId, out var host)) { error = (byte)NetworkError.WrongHost; return false; }
-            if (!host.Connections.TryGetValue(connectionId, out var c) || !c.Open) { error = (byte)NetworkError.WrongConnection; return false; }
-            SendRaw(host, c.Remote, Data, buffer, size);
-            return true;
+            lock (sync)
+            {
+                error = (byte)NetworkError.Ok;
+                if (!hosts.TryGetValue(hostId, out var host)) { error = (byte)NetworkError.WrongHost; return false; }
+                if (!host.Connections.TryGetValue(connectionId, out var c) || !c.Open) { error = (byte)NetworkError.WrongConnection; return false; }
+                SendRaw(host, c.Remote, Data, buffer, size);
+                return true;
+            }
         }
 
         public static NetworkEventType ReceiveFromHost(int hostId, out int connectionId, out int channelId, byte[] buffer, int bufferSize, out int receivedSize, out byte error)
         {
-            connectionId = channelId = receivedSize = 0;
-            error = (byte)NetworkError.Ok;
-            if (!hosts.TryGetValue(hostId, out var host)) { error = (byte)NetworkError.WrongHost; return NetworkEventType.Nothing; }
-            Poll(host);
-            if (host.Events.Count == 0) return NetworkEventType.Nothing;
-            var e = host.Events.Dequeue();
-            connectionId = e.connection;
-            error = (byte)e.error;
-            if (e.data != null)
+            lock (sync)
             {
-                if (e.data.Length > bufferSize) { error = (byte)NetworkError.MessageToLong; return NetworkEventType.Nothing; }
-                Array.Copy(e.data, buffer, e.data.Length);
-                receivedSize = e.data.Length;
+                connectionId = channelId = receivedSize = 0;
+                error = (byte)NetworkError.Ok;
+                if (!hosts.TryGetValue(hostId, out var host)) { error = (byte)NetworkError.WrongHost; return NetworkEventType.Nothing; }
+                Poll(host);
+                if (host.Events.Count == 0) return NetworkEventType.Nothing;
+                var e = host.Events.Dequeue();
+                connectionId = e.connection;
+                error = (byte)e.error;
+                if (e.data != null)
+                {
+                    if (e.data.Length > bufferSize) { error = (byte)NetworkError.MessageToLong; return NetworkEventType.Nothing; }
+                    Array.Copy(e.data, buffer, e.data.Length);
+                    receivedSize = e.data.Length;
+                }
+                return e.type;
             }
-            return e.type;
         }
 
         private static void SendRaw(Host host, IPEndPoint to, byte kind, byte[] data, int size)
