@@ -113,7 +113,10 @@ public static class MenuScene
     {
         var go = Wiring.Child(parent, name);
         if (label != null) Label(go.transform, label);
-        return Wiring.Add<T>(go, fields);
+        var window = Wiring.Add<T>(go, fields);
+        // A request dialog's warning text sits inside the warning it shows and hides.
+        if (window is RequestDialog) go.transform.Find("warningText").SetParent(go.transform.Find("warningRoot"), false);
+        return window;
     }
 
     private static void Label(Transform parent, string text)

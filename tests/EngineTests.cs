@@ -73,7 +73,7 @@ public class EngineTests : SceneTest
         label.transform.SetParent(prefab.transform);
         label.text = "Connecting";
         Inspector.Set(prefab.AddComponent<InfoWindowController>(), "text", label);
-        Assert.Null(InfoWindowController.Instance);
+        Assert.True(InfoWindowController.Instance == null);
 
         var window = Object.Instantiate(prefab.GetComponent<InfoWindowController>());
 

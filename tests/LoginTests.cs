@@ -38,12 +38,19 @@ public class LoginTests : MenuTest
 {
     protected void CreateAccount(string email, string password, string name)
     {
-        Shows("Welcome!");
+        Shows("Login/label: Welcome!");
         Do("open CreateAccount");
         Do("type CreateAccount/emailText " + email);
         Do("type CreateAccount/passwordText " + password);
         Do("type CreateAccount/nameText " + name);
         Do("call CreateAccount SendRequest");
+    }
+
+    protected void LogOut()
+    {
+        Do("call Tabs set_SelectedTab 4");
+        Do("call Help Logout");
+        Shows("Login/label: Welcome!");
     }
 
     protected void LogIn(string email, string password)
@@ -61,7 +68,7 @@ public class LoginTests : MenuTest
         Shows("FirstLoginWindow/label");
         Until(() => MatchmakerClient.Instance.IsLoggedIn);
         Assert.Contains("Gold/text: 400", Screen);
-        Assert.DoesNotContain("Welcome!", Screen);
+        Assert.DoesNotContain("Login/label: Welcome!", Screen);
     }
 
     [Fact]
@@ -69,8 +76,7 @@ public class LoginTests : MenuTest
     {
         CreateAccount("ann@example.org", "secret", "Ann");
         Until(() => MatchmakerClient.Instance.IsLoggedIn);
-        Do("call Help Logout");
-        Shows("Welcome!");
+        LogOut();
 
         CreateAccount("ann@example.org", "other", "Annie");
         Shows("CreateAccount/warningRoot");
@@ -87,8 +93,7 @@ public class LoginTests : MenuTest
     {
         CreateAccount("ann@example.org", "secret", "Ann");
         Until(() => MatchmakerClient.Instance.IsLoggedIn);
-        Do("call Help Logout");
-        Shows("Welcome!");
+        LogOut();
 
         LogIn("ann@example.org", "wrong");
         Shows("EmailLogin/warningRoot");

@@ -19,7 +19,10 @@ public abstract class MenuTest : SceneTest
         var port = FreePort();
         settings = new Settings(args);
         Program.Configure(new Settings(Append(args, "--api-port=" + port, "--prefs=" + PlayerPrefs.Folder)));
-        servers = Program.StartServers(new Settings(Append(args, "--api-port=" + port)));
+        var serverArgs = new string[args.Length + 1];
+        args.CopyTo(serverArgs, 0);
+        serverArgs[args.Length] = "--api-port=" + port;
+        servers = Program.StartServers(new Settings(serverArgs));
         MenuScene.Build();
         MenuScene.Start();
     }
