@@ -79,7 +79,9 @@ public static class MenuScene
         Window<QueueWindow>(t, "QueueWindow", "Looking for an opponent...");
         Window<FirstLoginWindowController>(t, "FirstLoginWindow", "Welcome! Play the tutorial to learn the basics.");
 
-        var shop = Wiring.Add<ShopController>(Wiring.Child(t, "Shop"), ("characterCellPrefab", CharacterCell<ShopCharacterButton>(Engine.Prefab("ShopCell")).gameObject));
+        var shopCell = CharacterCell<ShopCharacterButton>(Engine.Prefab("ShopCell")).transform;
+        shopCell.Find("costText").SetParent(shopCell.Find("costRoot"), false);
+        var shop = Wiring.Add<ShopController>(Wiring.Child(t, "Shop"), ("characterCellPrefab", shopCell.gameObject));
         Label(t.Find("Shop/errorView"), "The shop could not be loaded.");
         Window<CharacterDetailsController>(t, "CharacterDetails", null, ("imagePrefab", ImagePrefab()));
         var buyMoney = Wiring.Add<BuyMoneyController>(Wiring.Child(t, "BuyMoney"), ("overlay", Window<BaseDialog>(t, "BuyMoneyWindow", "Get more gold")));

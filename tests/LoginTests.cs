@@ -36,31 +36,6 @@ public class NoBackendTests : MenuTest
 
 public class LoginTests : MenuTest
 {
-    protected void CreateAccount(string email, string password, string name)
-    {
-        Shows("Login/label: Welcome!");
-        Do("open CreateAccount");
-        Do("type CreateAccount/emailText " + email);
-        Do("type CreateAccount/passwordText " + password);
-        Do("type CreateAccount/nameText " + name);
-        Do("call CreateAccount SendRequest");
-    }
-
-    protected void LogOut()
-    {
-        Do("call Tabs set_SelectedTab 4");
-        Do("call Help Logout");
-        Shows("Login/label: Welcome!");
-    }
-
-    protected void LogIn(string email, string password)
-    {
-        Do("open EmailLogin");
-        Do("type EmailLogin/emailText " + email);
-        Do("type EmailLogin/passwordText " + password);
-        Do("call EmailLogin SendRequest");
-    }
-
     [Fact]
     public void ANewAccountLogsInToTheMenuAndOffersTheTutorial()
     {

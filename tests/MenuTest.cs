@@ -69,6 +69,40 @@ public abstract class MenuTest : SceneTest
         Assert.True(Engine.RunUntil(() => (screen = Screen).Contains(text), 10), "not on screen: " + text + "\n" + screen);
     }
 
+    protected void CreateAccount(string email, string password, string name)
+    {
+        Shows("Login/label: Welcome!");
+        Do("open CreateAccount");
+        Do("type CreateAccount/emailText " + email);
+        Do("type CreateAccount/passwordText " + password);
+        Do("type CreateAccount/nameText " + name);
+        Do("call CreateAccount SendRequest");
+    }
+
+    protected void LogOut()
+    {
+        Do("call Tabs set_SelectedTab 4");
+        Do("call Help Logout");
+        Shows("Login/label: Welcome!");
+    }
+
+    protected void LogIn(string email, string password)
+    {
+        Do("open EmailLogin");
+        Do("type EmailLogin/emailText " + email);
+        Do("type EmailLogin/passwordText " + password);
+        Do("call EmailLogin SendRequest");
+    }
+
+    /// <summary>A new account, logged in to the menu and to the matchmaker, with the first-login window closed.</summary>
+    protected void SignUp(string name)
+    {
+        CreateAccount(name.ToLower() + "@example.org", "secret", name);
+        Until(() => MatchmakerClient.Instance.IsLoggedIn);
+        Shows("FirstLoginWindow/label");
+        Do("call FirstLoginWindow Hide");
+    }
+
     protected void Until(Func<bool> condition)
     {
         Assert.True(Engine.RunUntil(condition, 10));
