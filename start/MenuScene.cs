@@ -14,6 +14,7 @@ public static class MenuScene
     public static void Build()
     {
         Wiring.Child(null, "EventSystem", typeof(EventSystem));
+        Wiring.Add<ESNetworkManager>(new GameObject("NetworkManager"));
         Wiring.Add<PlayerInfo>(new GameObject("PlayerInfo"));
         Wiring.Add<LoginStatusController>(new GameObject("LoginStatusController"));
         Wiring.Add<MatchmakerClient>(new GameObject("MatchmakerClient"));

@@ -11,13 +11,12 @@ using Xunit;
 /// </summary>
 public abstract class MenuTest : SceneTest
 {
-    protected readonly Settings settings;
-    private readonly (Servers.Backend backend, Servers.Matchmaker matchmaker) servers;
+    protected readonly int apiPort;
+    protected readonly (Servers.Backend backend, Servers.Matchmaker matchmaker) servers;
 
     protected MenuTest(params string[] args)
     {
-        var port = FreePort();
-        settings = new Settings(args);
+        var port = apiPort = FreePort();
         Program.Configure(new Settings(Append(args, "--api-port=" + port, "--prefs=" + PlayerPrefs.Folder)));
         var serverArgs = new string[args.Length + 1];
         args.CopyTo(serverArgs, 0);

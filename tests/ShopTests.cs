@@ -16,7 +16,9 @@ public class ShopTests : MenuTest
     {
         SignUp("Ann");
         Do("call Tabs set_SelectedTab 1");
-        Until(() => Wiring.Find("ShopCell(Clone)#4") != null);
+        // The shop asked for the costs when the menu was made and again when its tab opened.
+        Engine.RunUntil(() => false, 0.5f);
+        Until(() => Engine.Objects().Count(g => g.name == "ShopCell(Clone)" && g.activeInHierarchy) == 5);
         Assert.Contains("ShopCell(Clone)/costRoot/costText: 300", Screen);
         Assert.All(CellImages(3), i => Assert.Equal(Color.gray, i.color));
 
