@@ -184,6 +184,8 @@ namespace UnityEngine.Networking
         public static NetworkManager singleton;
         public string networkAddress = "localhost";
         public int networkPort = 7777;
+        /// <summary>The scenes loaded when the client connects and when it stops.</summary>
+        public string onlineScene, offlineScene;
         public bool isNetworkActive { get; private set; }
         public NetworkConnection clientConnection { get; private set; }
 
@@ -209,6 +211,12 @@ namespace UnityEngine.Networking
         {
             isNetworkActive = true;
             OnStartClient();
+            if (string.IsNullOrEmpty(onlineScene) || !NetworkServer.active || NetworkServer.listenPort != networkPort) Connect();
+            else Engine.LoadScene(onlineScene, Connect);
+        }
+
+        private void Connect()
+        {
             if (NetworkServer.ConnectLocalClient(networkPort))
             {
                 clientConnection = NetworkServer.LocalConnection;
@@ -228,6 +236,7 @@ namespace UnityEngine.Networking
             clientConnection = null;
             isNetworkActive = false;
             OnStopClient();
+            if (!string.IsNullOrEmpty(offlineScene)) Engine.LoadScene(offlineScene);
         }
 
         public virtual void OnStartServer() { }

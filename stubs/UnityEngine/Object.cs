@@ -38,7 +38,12 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
 
-        public static void DontDestroyOnLoad(Object target) { }
+        /// <summary>The object's root survives scene loads.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var go = target is Component c ? c.gameObject : target as GameObject;
+            if (go != null) go.transform.root.gameObject.persistent = true;
+        }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
@@ -79,6 +84,7 @@ namespace UnityEngine
         internal bool activeState = true;
         internal bool notifiedActive;
         internal bool isPrefab;
+        internal bool persistent;
         public int layer;
         public string tag = "Untagged";
 
@@ -145,7 +151,19 @@ namespace UnityEngine
             if (type == typeof(Transform) && components.Count > 0) type = typeof(RectTransform);
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
-            if (component is Transform && components.Count > 0) components[0] = component;
+            if (component is Transform replacement && components.Count > 0)
+            {
+                // A RectTransform takes the Transform's place in the hierarchy.
+                var old = (Transform)components[0];
+                replacement.parentTransform = old.parentTransform;
+                replacement.children.AddRange(old.children);
+                foreach (var child in old.children) child.parentTransform = replacement;
+                if (old.parentTransform != null) old.parentTransform.children[old.parentTransform.children.IndexOf(old)] = replacement;
+                replacement.localPosition = old.localPosition;
+                replacement.localRotation = old.localRotation;
+                replacement.localScale = old.localScale;
+                components[0] = component;
+            }
             else components.Add(component);
             return component;
         }
