@@ -21,6 +21,7 @@ public class Commands
         "open <object> | close <object>     show or hide an object, as a button wired to it does\n" +
         "wait <frames> | wait <seconds>s    let the game run\n" +
         "show                               print the texts on screen\n" +
+        "board                              print the board: each row of fields, with who stands where\n" +
         "pause | resume                     the application goes to the background and back\n" +
         "quit";
 
@@ -49,6 +50,7 @@ public class Commands
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Engine.Frame(); break;
                 case "wait": Wait(words.Count > 1 ? words[1] : "1"); break;
                 case "show": Show(); break;
+                case "board": Board(); break;
                 case "pause": Engine.Broadcast("OnApplicationPause", true); break;
                 case "resume": Engine.Broadcast("OnApplicationPause", false); break;
                 case "help": output.WriteLine(Help); break;
@@ -137,10 +139,14 @@ public class Commands
         Engine.Frame();
     }
 
-    /// <summary>A finger down on the first object, over the others in turn, and up on the last.</summary>
+    /// <summary>A finger put down on the first object, moved over the others in turn and lifted over
+    /// the last: enter and exit as it passes, up to the object pressed, a click when lifted where it
+    /// was put down. A character stands for its avatar, which is what the finger touches.</summary>
     private static void Drag(GameObject[] path)
     {
-        var data = new PointerEventData(EventSystem.current) { pointerPress = path[0] };
+        path = path.Select(Touched).ToArray();
+        var data = new PointerEventData(EventSystem.current) { pointerPress = path[0], pointerEnter = path[0] };
+        EventSystem.Execute<IPointerEnterHandler>(path[0], data, (h, d) => h.OnPointerEnter(d));
         EventSystem.Execute<IPointerDownHandler>(path[0], data, (h, d) => h.OnPointerDown(d));
         Engine.Frame();
         for (int i = 1; i < path.Length; i++)
@@ -152,9 +158,32 @@ public class Commands
         }
         var last = path[path.Length - 1];
         data.pointerCurrentRaycast = new UnityEngine.EventSystems.RaycastResult { gameObject = last };
-        EventSystem.Execute<IPointerUpHandler>(last, data, (h, d) => h.OnPointerUp(d));
+        EventSystem.Execute<IPointerUpHandler>(path[0], data, (h, d) => h.OnPointerUp(d));
         if (last == path[0]) EventSystem.Execute<IPointerClickHandler>(last, data, (h, d) => h.OnPointerClick(d));
         Engine.Frame();
+    }
+
+    private static GameObject Touched(GameObject target)
+    {
+        var character = target.GetComponent<CharacterData>();
+        return character == null ? target : character.Avatar.gameObject;
+    }
+
+    /// <summary>The fields row by row from the top, each with its name and who stands on it.</summary>
+    private void Board()
+    {
+        var fields = Engine.Objects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Field>()).Where(f => f != null).ToList();
+        if (fields.Count == 0) throw new CommandException("there is no board");
+        foreach (var row in fields.GroupBy(f => Mathf.RoundToInt(f.transform.position.y * 10)).OrderByDescending(r => r.Key))
+            output.WriteLine(string.Join(" ", row.OrderBy(f => f.transform.position.x).Select(Describe)));
+    }
+
+    private static string Describe(Field field)
+    {
+        var character = field.Character;
+        if (character == null) return field.name + (field.IsBlocked ? "[#]" : "[ ]");
+        var side = character.OwnerPlayer == PlayerOnline.Instance ? "" : "enemy ";
+        return field.name + "[" + side + character.name + " " + (int)character.Health.CurrentValue + "hp]";
     }
 
     private static void Wait(string amount)

@@ -11,10 +11,13 @@ public static class MenuScene
     /// <summary>The coin products the store offers; the backend credits gold_n as n gold.</summary>
     public static readonly string[] CoinProducts = { "gold_100", "gold_550", "gold_1200" };
 
+    /// <summary>Characters a side takes into a match, as the ranked draft's four picks.</summary>
+    public const int TeamSize = 4;
+
     public static void Build()
     {
         Wiring.Child(null, "EventSystem", typeof(EventSystem));
-        Wiring.Add<ESNetworkManager>(new GameObject("NetworkManager"));
+        Wiring.Add<ESNetworkManager>(new GameObject("NetworkManager"), ("onlineScene", "Match"), ("offlineScene", "Menu"));
         Wiring.Add<PlayerInfo>(new GameObject("PlayerInfo"));
         Wiring.Add<LoginStatusController>(new GameObject("LoginStatusController"));
         Wiring.Add<MatchmakerClient>(new GameObject("MatchmakerClient"));
@@ -22,11 +25,7 @@ public static class MenuScene
         Wiring.Add<MusicController>(music, ("music", new[] { Blank<AudioClip>("menu"), Blank<AudioClip>("character select"), Blank<AudioClip>("match") }),
             ("soundSource", music.AddComponent<AudioSource>()));
         Characters.Build();
-        Wiring.Add<PrefabContainer>(new GameObject("PrefabContainer"),
-            ("textNewsRowPrefab", Wiring.Prefab<TextNewsRowController>("TextNewsRow")),
-            ("characterNewsRowPrefab", Wiring.Prefab<CharacterNewsRowController>("CharacterNewsRow", ("icon", NewsIcon("icon", null)))),
-            ("skillNewsRowPrefab", Wiring.Prefab<SkillNewsRowController>("SkillNewsRow")),
-            ("characterListNewsRowPrefab", Wiring.Prefab<CharacterListNewsRowController>("CharacterListNewsRow", ("iconPrefab", NewsIcon("NewsCharacterIcon", null)))));
+        Prefabs.Container();
         Wiring.Add<Purchaser>(new GameObject("Purchaser"), ("productIds", CoinProducts));
 
         var loginUI = new GameObject("LoginUI");
@@ -69,9 +68,9 @@ public static class MenuScene
         Wiring.Add<TipTextController>(Wiring.Child(t, "TipText", typeof(Text)));
 
         var play = Wiring.Child(t, "Play");
-        var team = Enumerable.Range(0, 3).Select(i => CharacterCell<PlayCharacterButton>(Wiring.Child(play.transform, "TeamMember" + i, typeof(Image)))).ToArray();
+        var team = Enumerable.Range(0, TeamSize).Select(i => Prefabs.CharacterCell<PlayCharacterButton>(Wiring.Child(play.transform, "TeamMember" + i, typeof(Image)))).ToArray();
         var normal = Wiring.Add<SetupNormalGameController>(Wiring.Child(play.transform, "NormalSetup"),
-            ("characterCellPrefab", CharacterCell<PlayCharacterButton>(Engine.Prefab("PlayCell")).gameObject), ("selectedCharacters", team));
+            ("characterCellPrefab", Prefabs.CharacterCell<PlayCharacterButton>(Engine.Prefab("PlayCell")).gameObject), ("selectedCharacters", team));
         foreach (var member in team) member.transform.SetParent(normal.transform, false);
         var setup = Wiring.Add<SetupSectionController>(Wiring.Child(play.transform, "SetupSection"), ("normalSection", normal.gameObject));
         normal.transform.SetParent(setup.transform, false);
@@ -80,11 +79,11 @@ public static class MenuScene
         Window<QueueWindow>(t, "QueueWindow", "Looking for an opponent...");
         Window<FirstLoginWindowController>(t, "FirstLoginWindow", "Welcome! Play the tutorial to learn the basics.");
 
-        var shopCell = CharacterCell<ShopCharacterButton>(Engine.Prefab("ShopCell")).transform;
+        var shopCell = Prefabs.CharacterCell<ShopCharacterButton>(Engine.Prefab("ShopCell")).transform;
         shopCell.Find("costText").SetParent(shopCell.Find("costRoot"), false);
         var shop = Wiring.Add<ShopController>(Wiring.Child(t, "Shop"), ("characterCellPrefab", shopCell.gameObject));
         Label(t.Find("Shop/errorView"), "The shop could not be loaded.");
-        Window<CharacterDetailsController>(t, "CharacterDetails", null, ("imagePrefab", ImagePrefab()));
+        Window<CharacterDetailsController>(t, "CharacterDetails", null, ("imagePrefab", Prefabs.ImagePrefab()));
         var buyMoney = Wiring.Add<BuyMoneyController>(Wiring.Child(t, "BuyMoney"), ("overlay", Window<BaseDialog>(t, "BuyMoneyWindow", "Get more gold")));
         foreach (var product in CoinProducts)
             Wiring.Add<CoinShopButtonController>(Wiring.Child(t.Find("BuyMoneyWindow"), product), ("productId", product));
@@ -98,9 +97,9 @@ public static class MenuScene
         Window<ChallengeWindowController>(t, "ChallengeWindow", null);
         Window<WaitingForChallengeResponseWindowController>(t, "WaitingForChallengeResponseWindow", "Waiting for your friend to answer...");
         Window<WaitingForFriendWindowController>(t, "WaitingForFriendWindow", "Waiting for your friend to choose a team...");
-        var challengeTeam = Enumerable.Range(0, 3).Select(i => CharacterCell<PlayCharacterButton>(Wiring.Child(null, "ChallengeTeamMember" + i, typeof(Image)))).ToArray();
+        var challengeTeam = Enumerable.Range(0, TeamSize).Select(i => Prefabs.CharacterCell<PlayCharacterButton>(Wiring.Child(null, "ChallengeTeamMember" + i, typeof(Image)))).ToArray();
         var challengeSetup = Window<ChallengeFriendCharacterSelectionController>(t, "ChallengeTeamSelection", "Choose your team for the challenge.",
-            ("characterCellPrefab", CharacterCell<PlayCharacterButton>(Engine.Prefab("ChallengeCell")).gameObject), ("selectedCharacters", challengeTeam));
+            ("characterCellPrefab", Prefabs.CharacterCell<PlayCharacterButton>(Engine.Prefab("ChallengeCell")).gameObject), ("selectedCharacters", challengeTeam));
         foreach (var member in challengeTeam) member.transform.SetParent(challengeSetup.transform, false);
         Window<ErrorWindow>(t, "ErrorWindow", null);
         Wiring.Add<InfoWindowController>(Wiring.Child(t, "InfoWindow", typeof(Button)));
@@ -125,22 +124,6 @@ public static class MenuScene
     private static void Label(Transform parent, string text)
     {
         Wiring.Child(parent, "label", typeof(Text)).GetComponent<Text>().text = text;
-    }
-
-    private static T CharacterCell<T>(GameObject go) where T : Component
-    {
-        if (go.GetComponent<Image>() == null) go.AddComponent<Image>();
-        return Wiring.Add<T>(go, ("imagePrefab", ImagePrefab()));
-    }
-
-    private static NewsCharacterIcon NewsIcon(string name, Transform parent)
-    {
-        return CharacterCell<NewsCharacterIcon>(parent == null ? Engine.Prefab(name) : Wiring.Child(parent, name));
-    }
-
-    private static GameObject ImagePrefab()
-    {
-        return Wiring.Prefab<Image>("Image").gameObject;
     }
 
     private static T Blank<T>(string name) where T : Object, new()

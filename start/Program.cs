@@ -14,13 +14,13 @@ public static class Program
         Configure(settings);
         if (settings.StartServers && !settings.Wiki) StartServers(settings);
         Engine.RealTime = true;
-        MenuScene.Build();
         if (settings.Wiki)
         {
+            MenuScene.Build();
             MenuScene.RunWikiGenerator();
             return 0;
         }
-        MenuScene.Start();
+        LoadMenu();
 
         var lines = new BlockingCollection<string>();
         new Thread(() =>
@@ -42,6 +42,18 @@ public static class Program
             else Engine.Frame();
         }
         return 0;
+    }
+
+    /// <summary>Registers the scenes and builds the menu, as the player opens the game.</summary>
+    public static void LoadMenu()
+    {
+        Engine.Scenes["Menu"] = () =>
+        {
+            MenuScene.Build();
+            MenuScene.Start();
+        };
+        Engine.Scenes["Match"] = MatchScene.Build;
+        Engine.Scenes["Menu"]();
     }
 
     /// <summary>The backend API and matchmaker stand-ins, on this machine's loopback.</summary>

@@ -40,6 +40,7 @@ namespace Servers
             public Account Account;
             public Status Status = Status.IN_MENU;
             public string Queue;
+            public DateTime QueuedAt;
             public Challenge Challenge;
         }
 
@@ -114,6 +115,7 @@ namespace Servers
                             if (sessions.Remove(connection, out session)) LogOut(session);
                             break;
                         default:
+                            MatchLonePlayers();
                             Thread.Sleep(1);
                             break;
                     }
@@ -209,6 +211,7 @@ namespace Servers
             if (!queues.TryGetValue(queue, out var waiting)) queues[queue] = waiting = new List<Session>();
             waiting.Add(s);
             s.Queue = queue;
+            s.QueuedAt = DateTime.UtcNow;
             Send(s, "queue_ok");
             SetStatus(s, Status.IN_QUEUE);
             var size = queue.StartsWith("solo_") ? 1 : 2;
@@ -219,12 +222,39 @@ namespace Servers
                 Release(p);
                 Send(p, "dequeue_ok");
             }
-            StartMatch(players);
+            StartMatch(players, queue);
         }
 
-        private void StartMatch(IEnumerable<Session> players)
+        /// <summary>How long a player waits in a two-player queue before it is matched alone, against
+        /// the match server's side.</summary>
+        public TimeSpan LoneWait = TimeSpan.FromSeconds(5);
+
+        private void MatchLonePlayers()
         {
-            var id = ++lastMatchId;
+            foreach (var waiting in queues.Values)
+                if (waiting.Count == 1 && DateTime.UtcNow - waiting[0].QueuedAt > LoneWait)
+                {
+                    var alone = waiting[0];
+                    var queue = alone.Queue;
+                    Release(alone);
+                    Send(alone, "dequeue_ok");
+                    StartMatch(new[] { alone }, queue);
+                    return;
+                }
+        }
+
+        /// <summary>The match types, by the last digit of a match id: the match server in each game
+        /// reads from the id what kind of match to set up.</summary>
+        public static readonly string[] MatchTypes = { "normal", "ranked", "solo_skeletons", "solo_bots", "challenge" };
+
+        public static string MatchType(int matchId)
+        {
+            return MatchTypes[Math.Abs(matchId) % 10 % MatchTypes.Length];
+        }
+
+        private void StartMatch(IEnumerable<Session> players, string type)
+        {
+            var id = ++lastMatchId * 10 + Math.Max(0, Array.IndexOf(MatchTypes, type));
             foreach (var p in players)
             {
                 Send(p, "match", ("address", matchAddress), ("port", matchPort), ("match_Id", id));
@@ -302,7 +332,7 @@ namespace Servers
             c.Ready.Add(s);
             if (c.Ready.Count < 2) return;
             c.From.Challenge = c.To.Challenge = null;
-            StartMatch(new[] { c.From, c.To });
+            StartMatch(new[] { c.From, c.To }, "challenge");
         }
 
         private void EndChallenge(Challenge c)
