@@ -10,7 +10,7 @@ public static class Characters
     /// <summary>The container of the scene; a character's id is its index here.</summary>
     public static CharacterContainer Build()
     {
-        var characters = new[] { Nyx(), Chase(), Fia(), Galen(), Ogg() };
+        var characters = new[] { Nyx(), Chase(), Fia(), Galen(), Ogg(), Gunnar(), Dreadus(), Fisk(), Amara(), Kiri(), Brom(), Zahra(), Sylva(), Nerys() };
         return Wiring.Add<CharacterContainer>(new GameObject("CharacterContainer"), ("characters", characters));
     }
 
@@ -78,6 +78,94 @@ public static class Characters
             Trait<ApplyEffectTrait>("thick_blood", ("traitName", "Thick Blood"), ("effectPrefab", Effect<RegenEffect>("regeneration", ("regenRate", 3f)))),
             Skill<BattleRageSkill>(c, "battle_rage", 20, 4),
             Skill<JumpStrikeSkill>(c, "jump_strike", 30, 3, ("range", 3), ("damage", 10)));
+    }
+
+    private static CharacterData Gunnar()
+    {
+        var c = Character("Gunnar", "A shield-bearing veteran. Gunnar holds the line, strikes whoever tries to slip past him and sends the rest running.", 32);
+        return Kit(c, Move(c, 1, 25), Attack<AttackSkill>(c, 7, DamageType.PHYSICAL, 1),
+            Trait<ApplyEffectTrait>("vigilant_defender", ("traitName", "Vigilant Defender"), ("effectPrefab", Effect<VigilantEffect>("vigilant_defender", ("damagePercentage", 0.5f)))),
+            Skill<IntimidatingShoutSkill>(c, "intimidating_shout", 30, 4, ("effectPrefab", Effect<FearEffect>("terrified").GetComponent<FearEffect>()),
+                ("damage", 3), ("damageType", DamageType.PHYSICAL)),
+            Skill<RaiseShieldSkill>(c, "raise_shield", 20, 3, ("effectPrefab", Effect<RaisedShieldEffect>("raised_shield").GetComponent<RaisedShieldEffect>())));
+    }
+
+    private static CharacterData Dreadus()
+    {
+        var c = Character("Dreadus", "A frozen revenant. Dreadus chills his enemies to the bone and freezes whoever stands beside him.", 28, CharacterType.UNDEAD);
+        return Kit(c, Move(c, 1, 20), Attack<AttackSkill>(c, 6, DamageType.MAGICAL, 1),
+            Trait<ApplyEffectTrait>("cold_blood", ("traitName", "Cold Blood"),
+                ("effectPrefab", Effect<StatusImmunityEffect>("cold_blood", ("statuses", new[] { CharacterStatus.CHILLED, CharacterStatus.FROZEN })))),
+            Skill<ApplyEffectSkill>(c, "frostbite", 20, 2, ("skillName", "Frostbite"), ("range", 3), ("targeting", ApplyEffectSkill.Targeting.ENEMY),
+                ("effectPrefabs", new[] { Effect<CustomStatusEffect>("chilled", ("status", CharacterStatus.CHILLED)) })),
+            Skill<FrostNovaSkill>(c, "frost_nova", 30, 3));
+    }
+
+    private static CharacterData Fisk()
+    {
+        var c = Character("Fisk", "A water mage. Fisk raises geysers and tsunamis that soak his enemies, and hits hardest when wet himself.", 22);
+        return Kit(c, Move(c, 1, 20), Attack<AttackSkill>(c, 6, DamageType.MAGICAL, 3),
+            Trait<ApplyEffectTrait>("water_mage", ("traitName", "Water Mage"), ("effectPrefab", Effect<WaterMageEffect>("water_mage", ("percentageBonus", 0.25f)))),
+            Skill<GeyserSkill>(c, "geyser", 30, 3, ("delay", 1), ("range", 3), ("damage", 8)),
+            Skill<WaveSkill>(c, "tsunami", 40, 4, ("wavePrefab", Wiring.Prefab<WaveObject>("wave", ("damage", 6), ("distancePerTurn", 1)))));
+    }
+
+    private static CharacterData Amara()
+    {
+        var c = Character("Amara", "A time mage. Amara puts off the blows aimed at her, and buys her allies time and their skills back.", 24);
+        return Kit(c, Move(c, 1, 20), Attack<AttackSkill>(c, 5, DamageType.MAGICAL, 3),
+            Trait<ApplyEffectTrait>("delayed_threat", ("traitName", "Delayed Threat"), ("effectPrefab", Effect<DelayedThreatEffect>("delayed_threat", ("delayedPercentage", 0.5f)))),
+            Skill<RewindSkill>(c, "rewind", 30, 4, ("range", 3)),
+            Skill<ApplyEffectSkill>(c, "buy_time", 20, 3, ("skillName", "Buy Time"), ("range", 3), ("targeting", ApplyEffectSkill.Targeting.ALLY_OR_CASTER),
+                ("effectPrefabs", new[] { Effect<BuyingTimeEffect>("bought_time", ("healPercentage", 0.5f)) })));
+    }
+
+    private static CharacterData Kiri()
+    {
+        var c = Character("Kiri", "A nimble killer. Kiri vaults over obstacles, dashes unseen through the shadows and leaps on the wounded.", 22);
+        var stealth = Effect<StealthEffect>("stealth", ("detectionRange", 2), ("durationDecrementEvents", new[] { DurationType.START_CASTER }));
+        return Kit(c, Move(c, 1, 15), Attack<AttackSkill>(c, 7, DamageType.PHYSICAL, 1), Trait<AgileTrait>("agility"),
+            Skill<StealthDashSkill>(c, "shadow_dash", 20, 3, ("stealthEffectPrefab", stealth.GetComponent<StealthEffect>()), ("blackSmokePrefab", Particles("black_smoke"))),
+            Skill<AssassinateSkill>(c, "assassinate", 40, 4));
+    }
+
+    private static CharacterData Brom()
+    {
+        var c = Character("Brom", "A stone shaper. Brom walls off the board with rocks while his golem fights at his side.", 30);
+        return Kit(c, Move(c, 1, 25), Attack<AttackSkill>(c, 6, DamageType.PHYSICAL, 1),
+            Trait<ApplyEffectTrait>("golem_pal", ("traitName", "Golem Pal"), ("effectPrefab", Effect<SummonGuardianEffect>("golem_pal", ("resurrectionTurns", 3)))),
+            Skill<GolemShockwaveSkill>(c, "golem_surprise", 30, 3),
+            Skill<SpawnFieldObjectSkill>(c, "rock", 20, 2, ("range", 2), ("trapPrefab", Wiring.Prefab<IndestructableObstacleObject>("rock").gameObject)));
+    }
+
+    private static CharacterData Zahra()
+    {
+        var c = Character("Zahra", "A storm caller. Zahra flies over the board, throws lightning and whips up tornadoes and sand storms.", 22);
+        return Kit(c, Move(c, 1, 20), Attack<LightningSkill>(c, 6, DamageType.MAGICAL, 3),
+            Trait<ApplyEffectTrait>("flying", ("traitName", "Flying"), ("effectPrefab", Effect<MovementUpgradeEffect>("flying", ("method", DistanceMeasureMethod.STRAIGHT_LINE)))),
+            Skill<TornadoSkill>(c, "tornado", 30, 3, ("range", 3), ("damage", 5), ("damageType", DamageType.MAGICAL)),
+            Skill<SandStormSkill>(c, "sand_storm", 40, 5));
+    }
+
+    private static CharacterData Sylva()
+    {
+        var c = Character("Sylva", "A druid of the thorns. Sylva roots her enemies to the ground and poisons them where they stand.", 26, CharacterType.PLANT);
+        var roots = Wiring.Prefab<CustomStatusFieldObject>("roots", ("objectName", "Roots"), ("status", CharacterStatus.SNARED), ("duration", 3)).gameObject;
+        return Kit(c, Move(c, 1, 20), Attack<GMSnareSkill>(c, 5, DamageType.MAGICAL, 3),
+            Trait<ApplyEffectTrait>("stranglethorns", ("traitName", "Stranglethorns"), ("effectPrefab", Effect<StranglethornEffect>("stranglethorns"))),
+            Skill<SpawnFieldObjectSkill>(c, "roots", 20, 2, ("range", 3), ("trapPrefab", roots)),
+            Skill<ApplyEffectSkill>(c, "poison_spores", 30, 3, ("skillName", "Poison Spores"), ("range", 3), ("targeting", ApplyEffectSkill.Targeting.ENEMY),
+                ("effectPrefabs", new[] { Effect<DoTEffect>("poisoned", ("effectName", "Poisoned"), ("damage", 3), ("damageType", DamageType.MAGICAL), ("duration", 3)) })));
+    }
+
+    private static CharacterData Nerys()
+    {
+        var c = Character("Nerys", "A water elemental. Nerys cools into ice or heats into steam, changing her body and her skills.", 26);
+        return Kit(c, Move(c, 1, 20), Attack<AttackSkill>(c, 6, DamageType.MAGICAL, 2),
+            Trait<ApplyEffectTrait>("water_elemental", ("traitName", "Water Elemental"),
+                ("effectPrefab", Effect<WaterElementalEffect>("water_elemental", ("state", WaterElementalState.WATER)))),
+            Skill<ChillDownSkill>(c, "chill_down", 20, 2),
+            Skill<WarmUpSkill>(c, "warm_up", 20, 2));
     }
 
     /// <summary>The character's prefab with its health, texts and avatar; Kit adds its skills.</summary>

@@ -18,7 +18,7 @@ public class ShopTests : MenuTest
         Do("call Tabs set_SelectedTab 1");
         // The shop asked for the costs when the menu was made and again when its tab opened.
         Engine.RunUntil(() => false, 0.5f);
-        Until(() => Engine.Objects().Count(g => g.name == "ShopCell(Clone)" && g.activeInHierarchy) == 5);
+        Until(() => Engine.Objects().Count(g => g.name == "ShopCell(Clone)" && g.activeInHierarchy) == 14);
         Assert.Contains("ShopCell(Clone)/costRoot/costText: 300", Screen);
         Assert.All(CellImages(3), i => Assert.Equal(Color.gray, i.color));
 
@@ -32,7 +32,7 @@ public class ShopTests : MenuTest
         Assert.DoesNotContain("costText: 300", Screen);
 
         Do("call Shop ShowOwned false");
-        Assert.Null(Wiring.Find("ShopCell(Clone)#4"));
+        Assert.Null(Wiring.Find("ShopCell(Clone)#13"));
         Do("call Shop ShowOwned true");
         Do("call ShopCell(Clone)#4 OnClick");
         Do("call CharacterDetails OnBuyClick");
@@ -82,7 +82,7 @@ public class MenuSectionTests : MenuTest
         Assert.NotNull(ogg.GetComponentInChildren<CharacterNewsRowController>());
         Assert.Contains("Skill 1 of Ogg", Screen);
         var list = Wiring.Find("CharacterListNewsRow(Clone)");
-        Assert.Equal(3, list.GetComponentsInChildren<NewsCharacterIcon>().Length);
+        Assert.Equal(12, list.GetComponentsInChildren<NewsCharacterIcon>().Length);
     }
 
     [Fact]

@@ -30,4 +30,26 @@ public class WikiTests : SceneTest
             Assert.Contains("|name=" + name + "\n", wiki);
         Assert.Contains("Fia summons a meteor that will land on target field after 1 turn.", wiki);
     }
+
+    /// <summary>
+    /// Every id of the container (the ranked draft needs at least 12) gives a CharacterInfo, and
+    /// every skill and trait of it reads its name and description.
+    /// </summary>
+    [Fact]
+    public void EveryCharacterHasItsInfoAndTexts()
+    {
+        var container = Characters.Build();
+        Assert.True(container.characters.Length >= 12);
+        for (int id = 0; id < container.characters.Length; id++)
+        {
+            var info = new CharacterInfo(id);
+            var data = container.characters[id];
+            Assert.Equal(id, info.Id);
+            foreach (var text in new IHasDescription[] { info.Trait, info.Skill1, info.Skill2, data.attackSkillPrefab.GetComponent<AttackSkill>() })
+            {
+                Assert.NotEmpty(text.Name);
+                Assert.NotEmpty(text.Description);
+            }
+        }
+    }
 }

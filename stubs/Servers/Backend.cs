@@ -36,8 +36,9 @@ namespace Servers
         }
 
         // Character ids are indices here, as in the game's CharacterContainer; a cost of 0 is free.
-        private static readonly string[] CharacterNames = { "Nyx", "Chase", "Fia", "Galen", "Ogg" };
-        private static readonly int[] Costs = { 0, 0, 0, 300, 500 };
+        private static readonly string[] CharacterNames =
+            { "Nyx", "Chase", "Fia", "Galen", "Ogg", "Gunnar", "Dreadus", "Fisk", "Amara", "Kiri", "Brom", "Zahra", "Sylva", "Nerys" };
+        private static readonly int[] Costs = { 0, 0, 0, 300, 500, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
         // AccountInfoResponse's keys for the three reward flags.
         private static readonly string[] RewardKeys = { "r_l", "r_i", "r_ra" };
         private const int StartGold = 400, RewardGold = 50, HighestTier = 5;
@@ -348,10 +349,11 @@ namespace Servers
         /// <summary>
         /// NewsResponse rows under the root's "nn": a text row (t, d) may hold nested rows; {c} is a
         /// character row, {c, s, d} a skill row (s: 0 and 1 the skills, 2 the trait), {cl} a list row.
+        /// The new champion is the newest one sold in the shop.
         /// </summary>
         private static JSONNode BuildNews()
         {
-            int newest = Costs.Length - 1;
+            int newest = Array.FindLastIndex(Costs, cost => cost > 0);
             var free = Enumerable.Range(0, Costs.Length).Where(id => Costs[id] == 0).ToList();
             var newCharacter = Row("New champion: " + CharacterNames[newest], "Unlock " + CharacterNames[newest] + " in the shop for " + Costs[newest] + " gold.");
             newCharacter["nn"].Add(Pair("c", newest));
