@@ -68,7 +68,7 @@ public class FriendTests : MenuTest
             bob.Shows("ChallengeTeamSelection/label");
             Do("call ChallengeTeamSelection OnConfirm");
             Shows("WaitingForFriendWindow/label");
-            Assert.Equal(new[] { 0, 1, 2 }, PlayerInfo.Instance.SelectedTeam);
+            Assert.Equal(new[] { 0, 1, 2, 5 }, PlayerInfo.Instance.SelectedTeam);
             Do("call WaitingForFriendWindow Cancel");
             Until(() => !Screen.Contains("WaitingForFriendWindow/label") && !Screen.Contains("ChallengeTeamSelection/label"));
 

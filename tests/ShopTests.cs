@@ -91,13 +91,13 @@ public class MenuSectionTests : MenuTest
         SignUp("Ann");
         Do("call Play OnClick");
         Until(() => Wiring.Find("PlayCell(Clone)#2") != null);
-        var team = Enumerable.Range(0, 3).Select(i => Wiring.Find("TeamMember" + i).GetComponent<PlayCharacterButton>()).ToArray();
-        Assert.Equal(new[] { 0, 1, 2 }, team.Select(m => m.Character.Id));
+        var team = Enumerable.Range(0, 4).Select(i => Wiring.Find("TeamMember" + i).GetComponent<PlayCharacterButton>()).ToArray();
+        Assert.Equal(new[] { 0, 1, 2, 5 }, team.Select(m => m.Character.Id));
         Do("call PlayCell(Clone)#2 OnClick");
-        Assert.Equal(new[] { 2, 1, 0 }, team.Select(m => m.Character.Id));
+        Assert.Equal(new[] { 2, 1, 0, 5 }, team.Select(m => m.Character.Id));
         Do("call NormalSetup OnConfirm");
         Assert.Equal(2, PlayerPrefs.GetInt(PlayerPrefsKeys.TeamMember(0)));
-        Assert.Equal(new[] { 2, 1, 0 }, PlayerInfo.Instance.SelectedTeam);
+        Assert.Equal(new[] { 2, 1, 0, 5 }, PlayerInfo.Instance.SelectedTeam);
         Shows("QueueWindow/label");
         Assert.True(MatchmakerClient.Instance.IsInQueue);
         Do("call QueueWindow OnClick");
