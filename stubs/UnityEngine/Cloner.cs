@@ -35,8 +35,9 @@ namespace UnityEngine
             copy.isPrefab = true;
             copy.notifiedActive = false;
             map[source] = copy;
-            map[source.transform] = copy.transform;
+            // A RectTransform takes the Transform's place first, so references map to the one kept.
             if (source.transform is RectTransform) copy.AddComponentInternal(typeof(Transform));
+            map[source.transform] = copy.transform;
             foreach (var component in source.components.Skip(1))
             {
                 if (component.destroyed) continue;
