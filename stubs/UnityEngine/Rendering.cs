@@ -59,8 +59,16 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material;
-        public Material sharedMaterial { get { return material; } set { material = value; } }
+        /// <summary>The material asset, which renderers may share.</summary>
+        public Material sharedMaterial;
+        private Material ownMaterial;
+        /// <summary>As in Unity: the renderer's own copy of its shared material (a default one when none
+        /// is set), made on first access.</summary>
+        public Material material
+        {
+            get { return ownMaterial ?? (ownMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null)); }
+            set { ownMaterial = value; }
+        }
         public int sortingOrder;
         public string sortingLayerName = "Default";
     }
