@@ -1,4 +1,6 @@
 using Facebook.Unity;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using SimpleJSON;
 using UnityEngine;
@@ -301,6 +303,338 @@ public class Board : BaseNetworkBehaviour
 
 
     /**
+     * SERVER
+     */
+    [Header("Server"), Space]
+    [SerializeField]
+    private int winGold = 10;
+    [SerializeField]
+    private int rankedRatingChange = 25;
+    // PickBanController counts down this long after the last pick before the board shows.
+    [SerializeField]
+    private float draftEndDelay = 10;
+
+    /// <summary>
+    /// One side of the ranked draft: what it may pick, what it banned and picked, where its team
+    /// stands.
+    /// </summary>
+    private class DraftSide
+    {
+        public HashSet<int> available;
+        public List<int> bans = new List<int>();
+        public List<int> picks = new List<int>();
+        public IList<Field> fields;
+    }
+
+    private Dictionary<PlayerOnline, DraftSide> draft;
+
+    private PlayerOnline[] Players { get { return new[] { WestPlayer, EastPlayer }; } }
+
+    /// <summary>
+    /// Sets up a match between two players. In the solo modes a missing east player is the mode's
+    /// bot, made from its prefab.
+    /// </summary>
+    [Server]
+    public void SetupMatch(string matchType, PlayerOnline west, PlayerOnline east)
+    {
+        Type = matchType;
+        if (east == null)
+        {
+            PlayerOnline botPrefab = matchType == "solo_skeletons" ? skeletonBotPrefab : this.botPrefab;
+            east = Instantiate(botPrefab.gameObject).GetComponent<PlayerOnline>();
+            NetworkServer.Spawn(east.gameObject);
+        }
+        WestPlayer = west;
+        EastPlayer = east;
+        SetStatus(MatchStatus.TWO_CONNECTED);
+    }
+
+    /// <summary>
+    /// Makes a character from its prefab for the owner, standing on the field, and spawns it.
+    /// </summary>
+    [Server]
+    public CharacterData SpawnCharacter(CharacterData prefab, PlayerOnline owner, Field field)
+    {
+        CharacterData character = Instantiate(prefab.gameObject).GetComponent<CharacterData>();
+        character.GetComponent<OwnedNetworkBehaviour>().OwnerPlayer = owner;
+        character.Field = field;
+        if (owner.connectionToClient != null)
+        {
+            NetworkServer.SpawnWithClientAuthority(character.gameObject, owner.connectionToClient);
+        }
+        else
+        {
+            NetworkServer.Spawn(character.gameObject);
+        }
+        return character;
+    }
+
+    /// <summary>
+    /// The characters of CharacterContainer with the given ids, one on each field.
+    /// </summary>
+    [Server]
+    public void SpawnTeam(PlayerOnline owner, IList<int> ids, IList<Field> fields)
+    {
+        for (int i = 0; i < ids.Count; i++)
+        {
+            SpawnCharacter(CharacterContainer.Instance.characters[ids[i]], owner, fields[i]);
+        }
+    }
+
+    /// <summary>
+    /// The tutorial's skeletons, for the east player.
+    /// </summary>
+    [Server]
+    public void SpawnSkeletons(IEnumerable<Field> fields)
+    {
+        foreach (Field field in fields)
+        {
+            SpawnCharacter(skeletonPrefab, EastPlayer, field);
+        }
+    }
+
+    /// <summary>
+    /// The living characters the player owns.
+    /// </summary>
+    [Server]
+    public List<CharacterData> CharactersOf(PlayerOnline player)
+    {
+        return NetworkServer.objects.Select(i => i.GetComponent<CharacterData>())
+            .Where(c => c != null && c.OwnerPlayer == player && !c.IsDead).ToList();
+    }
+
+    /// <summary>
+    /// The match starts: clients hide the loading screen, each player's camera goes to its side and
+    /// the west player has the first turn.
+    /// </summary>
+    [Server]
+    public void StartMatch()
+    {
+        SetStatus(MatchStatus.STARTED);
+        foreach (PlayerOnline player in Players)
+        {
+            if (player.connectionToClient != null)
+            {
+                TargetOnPlayerRegistered(player.connectionToClient, CameraPosition(player));
+            }
+        }
+        turnHandler.StartTurns(WestPlayer);
+    }
+
+    /// <summary>
+    /// The middle of the player's characters, or of the board when it has none.
+    /// </summary>
+    private Vector2 CameraPosition(PlayerOnline player)
+    {
+        List<CharacterData> characters = CharactersOf(player);
+        if (characters.Count == 0)
+        {
+            return transform.position;
+        }
+        Vector2 sum = Vector2.zero;
+        foreach (CharacterData character in characters)
+        {
+            sum += (Vector2)character.transform.position;
+        }
+        return sum / characters.Count;
+    }
+
+    /// <summary>
+    /// Fields' cached paths are rebuilt after this, as characters have moved or left.
+    /// </summary>
+    [Server]
+    public void MarkChanged()
+    {
+        timesChanged++;
+    }
+
+    [Server]
+    public void Surrender(PlayerOnline player)
+    {
+        if (status != MatchStatus.FINISHED)
+        {
+            FinishGame(Other(player));
+        }
+    }
+
+    /// <summary>
+    /// A started match ends when a side has no living character left.
+    /// </summary>
+    [Server]
+    public void CheckGameEnd()
+    {
+        if (status != MatchStatus.STARTED)
+        {
+            return;
+        }
+        foreach (PlayerOnline player in Players)
+        {
+            if (CharactersOf(player).Count == 0)
+            {
+                FinishGame(Other(player));
+                return;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Turns stop and each player learns the result, which is reported to the backend for players
+    /// with a session.
+    /// </summary>
+    [Server]
+    private void FinishGame(PlayerOnline winner)
+    {
+        SetStatus(MatchStatus.FINISHED);
+        turnHandler.StopTurns();
+        foreach (PlayerOnline player in Players)
+        {
+            bool won = player == winner;
+            int ratingChange = (matchType == "ranked" ? rankedRatingChange : 1) * (won ? 1 : -1);
+            int gold = won ? winGold : 0;
+            player.IsMyTurn = false;
+            if (player.connectionToClient != null)
+            {
+                TargetOnGameFinished(player.connectionToClient, matchType, ratingChange, gold);
+            }
+            if (!string.IsNullOrEmpty(player.SessionToken))
+            {
+                new MatchFinishRequest(player.SessionToken, gold, ratingChange).Send();
+            }
+        }
+    }
+
+    private void SetStatus(MatchStatus status)
+    {
+        Status = status;
+        // The hook does on the local client what the sync would.
+        OnStatusChange(status);
+    }
+
+    #region Ranked draft
+    public bool IsDrafting { get { return draft != null; } }
+
+    public bool IsBanPhase { get { return draft != null && draft.Values.Sum(d => d.bans.Count) < 4; } }
+
+    /// <summary>
+    /// The ranked draft, as PickBanController shows it: two bans for each side, then four picks
+    /// each, the sides taking turns with the west player first. Each player bans from what the
+    /// enemy may pick and picks from its own; no character is taken twice. Then the picks are the
+    /// teams, standing on the given fields.
+    /// </summary>
+    [Server]
+    public void StartDraft(ICollection<int> westAvailable, ICollection<int> eastAvailable, IList<Field> westFields, IList<Field> eastFields)
+    {
+        draft = new Dictionary<PlayerOnline, DraftSide>
+        {
+            { WestPlayer, new DraftSide { available = new HashSet<int>(westAvailable), fields = westFields } },
+            { EastPlayer, new DraftSide { available = new HashSet<int>(eastAvailable), fields = eastFields } }
+        };
+        foreach (PlayerOnline player in Players)
+        {
+            if (player.connectionToClient != null)
+            {
+                JSONArray ids = new JSONArray();
+                foreach (int id in draft[Other(player)].available)
+                {
+                    ids.Add(id);
+                }
+                TargetEnemyAvailableRankedPicks(player.connectionToClient, ids.ToString(), player == WestPlayer);
+            }
+        }
+        NextDraftTurn(WestPlayer);
+    }
+
+    /// <summary>
+    /// What the player may ban or pick now.
+    /// </summary>
+    [Server]
+    public IEnumerable<int> RankedOptions(PlayerOnline player)
+    {
+        var taken = new HashSet<int>(draft.Values.SelectMany(d => d.bans.Concat(d.picks)));
+        return draft[IsBanPhase ? Other(player) : player].available.Where(id => !taken.Contains(id)).OrderBy(id => id);
+    }
+
+    /// <summary>
+    /// A ban on the player's turn in the ban phase; -1 bans nothing.
+    /// </summary>
+    [Server]
+    public void BanRanked(PlayerOnline player, int id)
+    {
+        if (!IsDrafting || !player.IsMyTurn || !IsBanPhase || id >= 0 && !RankedOptions(player).Contains(id))
+        {
+            return;
+        }
+        draft[player].bans.Add(id);
+        foreach (PlayerOnline p in Players)
+        {
+            if (p.connectionToClient != null)
+            {
+                TargetOnCharacterBanned(p.connectionToClient, id, p == player, p != player);
+            }
+        }
+        NextDraftTurn(Other(player));
+    }
+
+    [Server]
+    public void PickRanked(PlayerOnline player, int id)
+    {
+        if (!IsDrafting || !player.IsMyTurn || IsBanPhase || !RankedOptions(player).Contains(id))
+        {
+            return;
+        }
+        draft[player].picks.Add(id);
+        bool last = draft.Values.Sum(d => d.picks.Count) == 8;
+        foreach (PlayerOnline p in Players)
+        {
+            if (p.connectionToClient != null)
+            {
+                TargetOnCharacterPicked(p.connectionToClient, id, p == player, !last && p != player);
+            }
+        }
+        if (last)
+        {
+            EndDraft();
+        }
+        else
+        {
+            NextDraftTurn(Other(player));
+        }
+    }
+
+    private void NextDraftTurn(PlayerOnline player)
+    {
+        Other(player).IsMyTurn = false;
+        player.IsMyTurn = true;
+        // A player out of time bans nothing, or picks the first character left.
+        turnHandler.StartClock(() =>
+        {
+            if (IsBanPhase)
+                BanRanked(player, -1);
+            else
+                PickRanked(player, RankedOptions(player).First());
+        });
+    }
+
+    private void EndDraft()
+    {
+        turnHandler.StopTurns();
+        foreach (PlayerOnline player in Players)
+        {
+            player.IsMyTurn = false;
+            SpawnTeam(player, draft[player].picks, draft[player].fields);
+        }
+        draft = null;
+        StartCoroutine(StartMatchAfterDraft());
+    }
+
+    private IEnumerator StartMatchAfterDraft()
+    {
+        yield return new WaitForSeconds(draftEndDelay);
+        StartMatch();
+    }
+    #endregion
+
+    /**
      * TARGET RPCS
      */
     [TargetRpc]
@@ -325,6 +659,18 @@ public class Board : BaseNetworkBehaviour
         }
 
         PickBanController.Instance.Init(myTurn);
+    }
+
+    [TargetRpc]
+    private void TargetOnCharacterBanned(NetworkConnection a, int id, bool me, bool myTurn)
+    {
+        PickBanController.Instance.OnCharacterBanned(id, me, myTurn);
+    }
+
+    [TargetRpc]
+    private void TargetOnCharacterPicked(NetworkConnection a, int id, bool me, bool myTurn)
+    {
+        PickBanController.Instance.OnCharacterPicked(id, me, myTurn);
     }
 
     [TargetRpc]

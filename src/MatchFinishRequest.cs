@@ -1,10 +1,18 @@
 /// <summary>
-/// Reports a finished match with a POST. This constructor adds no fields of its own.
+/// Reports a finished match with a POST: the player's session token, the gold won and the change
+/// of rating.
 /// </summary>
 public class MatchFinishRequest : ApiRequest
 {
-    public MatchFinishRequest()
+    private const string SESSION_TOKEN = "session_token";
+    private const string GOLD = "gold";
+    private const string RATING_CHANGE = "rating_change";
+
+    public MatchFinishRequest(string token, int gold, int ratingChange) : base()
     {
+        requestData[SESSION_TOKEN] = token;
+        requestData[GOLD] = gold.ToString();
+        requestData[RATING_CHANGE] = ratingChange.ToString();
     }
 	
     protected override string NodeAddress

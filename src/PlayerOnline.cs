@@ -35,6 +35,11 @@ public class PlayerOnline : BaseNetworkBehaviour
         set { NetworkisMyTurn = value; }
     }
 
+    /// <summary>
+    /// Server only: the player's backend session, for reporting the match's result; none for bots.
+    /// </summary>
+    public string SessionToken { get; set; }
+
     public override void OnStartLocalPlayer()
     {
         base.OnStartLocalPlayer();
@@ -60,23 +65,33 @@ public class PlayerOnline : BaseNetworkBehaviour
     public void CallCmdSelectCharacterRanked(int id) { CmdSelectCharacterRanked(id); }
     public void CallCmdBanCharacterRanked(int id) { CmdBanCharacterRanked(id); }
 
+    /// <summary>
+    /// Only the player whose turn it is can end it.
+    /// </summary>
     [Command]
     private void CmdEndTurn()
     {
+        if (IsMyTurn)
+        {
+            TurnHandler.Instance.EndTurn();
+        }
     }
 
     [Command]
     private void CmdSurrender()
     {
+        Board.Instance.Surrender(this);
     }
 
     [Command]
     private void CmdSelectCharacterRanked(int id)
     {
+        Board.Instance.PickRanked(this, id);
     }
 
     [Command]
     private void CmdBanCharacterRanked(int id)
     {
+        Board.Instance.BanRanked(this, id);
     }
 }

@@ -113,7 +113,21 @@ public abstract class TurnBasedObject : BaseNetworkBehaviour {
         yield return null;
     }
 
+    /// <summary>
+    /// Counts the duration down by one turn boundary; a duration below zero never runs out.
+    /// </summary>
+    [Server]
+    public void DecrementDuration() {
+        if (DurationLeft > 0)
+            DurationLeft--;
+    }
+
     #region virtual network
+    public override void OnStartServer() {
+        base.OnStartServer();
+        DurationLeft = GetDuration();
+    }
+
     /// <summary>
     /// The visual instance starts inactive and only appears when ClientAnimator runs
     /// ShowEffectAnimation, so it stays in step with other queued animations.
