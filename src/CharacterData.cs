@@ -631,6 +631,30 @@ public class CharacterData : BoardNetworkBehaviour
 
 
 
+    /// <summary>
+    /// Clients play the death; the character leaves its field and is removed from play with its
+    /// skills and trait, and the board checks whether a side has lost.
+    /// </summary>
+    [Server]
+    public void Die()
+    {
+        RpcOnDeath();
+        Field = null;
+        foreach (GameObject go in new[] { movementSkillGO, attackSkillGO, skill1GO, skill2GO, skill3GO, traitGO })
+        {
+            if (go != null)
+            {
+                NetworkServer.Destroy(go);
+            }
+        }
+        NetworkServer.Destroy(gameObject);
+        if (Board.Instance != null)
+        {
+            Board.Instance.MarkChanged();
+            Board.Instance.CheckGameEnd();
+        }
+    }
+
     [Client]
     IEnumerator ClientDeathAnimation(CharacterAvatar avatar)
     {
@@ -660,6 +684,57 @@ public class CharacterData : BoardNetworkBehaviour
 
     }
     #endregion
+
+    /// <summary>
+    /// The character's skills and trait are made from its prefabs, naming it as their caster, and
+    /// spawned so that its owner's client may use them. The owner must be set before the spawn.
+    /// </summary>
+    public override void OnStartServer()
+    {
+        base.OnStartServer();
+        MovementSkillGO = SpawnSkill(movementSkillPrefab);
+        AttackSkillGO = SpawnSkill(attackSkillPrefab);
+        if (skillPrefabs != null && skillPrefabs.Length > 0)
+        {
+            Skill1GO = SpawnSkill(skillPrefabs[0]);
+        }
+        if (skillPrefabs != null && skillPrefabs.Length > 1)
+        {
+            Skill2GO = SpawnSkill(skillPrefabs[1]);
+        }
+        if (traitPrefab != null)
+        {
+            TraitGO = SpawnOwned(Instantiate(traitPrefab));
+            Trait.Init(this);
+        }
+    }
+
+    private GameObject SpawnSkill(GameObject prefab)
+    {
+        if (prefab == null)
+        {
+            return null;
+        }
+        GameObject go = Instantiate(prefab);
+        SkillSyncVarContainer syncVars = go.GetComponent<SkillSyncVarContainer>();
+        syncVars.CasterGO = gameObject;
+        syncVars.Cost = prefab.GetComponent<SkillSyncVarContainer>().Cost;
+        return SpawnOwned(go);
+    }
+
+    private GameObject SpawnOwned(GameObject go)
+    {
+        PlayerOnline ownerPlayer = OwnerPlayer;
+        if (ownerPlayer != null && ownerPlayer.connectionToClient != null)
+        {
+            NetworkServer.SpawnWithClientAuthority(go, ownerPlayer.connectionToClient);
+        }
+        else
+        {
+            NetworkServer.Spawn(go);
+        }
+        return go;
+    }
 
     public override void OnStartClient()
     {

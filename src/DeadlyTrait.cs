@@ -1,5 +1,6 @@
 using DamageInfo;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
 /// Deadly trait for kiri
@@ -20,6 +21,11 @@ public class DeadlyTrait : Trait {
 			return "Basic attack deals additional " + TextConstants.Damage((missingHpPercentage*100)+"%", this.damageType) +
 				" of target's missing HP.";
 		}
+	}
+	[Server]
+	public override void Init(CharacterData character) {
+		base.Init(character);
+		character.AttackSkill.OnWillDealDamage += AttackSkill_OnWillDealDamage;
 	}
 	/// <summary>
 	/// Bonus equals missing HP times the percentage: 100 max, 40 current and 0.5 gives 30 extra.

@@ -15,6 +15,23 @@ public class Health : VolatileStat
     public event ClientBonusValueDelegate OnBonusValueUpdate;
 
     /// <summary>
+    /// Takes the damage off the current value and shows the amounts per type on clients; a
+    /// character brought to zero dies.
+    /// </summary>
+    [Server]
+    public void TakeDamage(Damage damage)
+    {
+        CurrentValue -= damage.Total;
+        RpcUpdateClientSide(Mathf.CeilToInt(CurrentValue), Mathf.RoundToInt(damage[DamageType.PHYSICAL]),
+            Mathf.RoundToInt(damage[DamageType.MAGICAL]), Mathf.RoundToInt(damage[DamageType.TRUE]), 0);
+        CharacterData character = GetComponent<CharacterData>();
+        if (character != null && character.IsDead)
+        {
+            character.Die();
+        }
+    }
+
+    /// <summary>
     /// Runs on every client. Without a subscriber nothing is queued, and the change shows no
     /// animation there.
     /// </summary>

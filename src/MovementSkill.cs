@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
 /// Moves its caster to an empty field within range, one neighbouring field at a time.
@@ -22,5 +23,19 @@ public class MovementSkill : Skill
     protected override bool CanPerformImplementation(Field target, Field casterField)
     {
         return target.Character == null && !target.IsBlocked;
+    }
+
+    [Server]
+    protected override void PerformOnServer(Field target)
+    {
+        Caster.Field = target;
+        Board.Instance.MarkChanged();
+        RpcMove(target.gameObject);
+    }
+
+    [ClientRpc]
+    private void RpcMove(GameObject target)
+    {
+        ClientAnimator.Instance.EnqueueSkillAnimation(MovementUtils.Move(Caster.Avatar.gameObject, target.transform.position), "MOVE " + Caster.Name);
     }
 }

@@ -277,10 +277,32 @@ public abstract class Skill : BaseNetworkBehaviour, IHasDescription
         CmdPerform(target);
     }
 
+    /// <summary>
+    /// Checked again on the server: a use that cannot be performed only finishes. Otherwise the
+    /// owner pays the cost, the cooldown starts, clients turn and animate the caster, and the skill
+    /// does its work.
+    /// </summary>
     [Command]
     private void CmdPerform(GameObject target)
     {
-        
+        Field field = target == null ? null : target.GetComponent<Field>();
+        if (field != null && CanPerform(field))
+        {
+            Owner.Resources -= Cost;
+            CooldownLeft = Cooldown;
+            RpcBeforePerformFinished(target);
+            PerformOnServer(field);
+        }
+        // Also set when refused, so a client waiting on PerformFinished goes on.
+        SyncVars.PerformFinished = true;
+    }
+
+    /// <summary>
+    /// The skill's own work on the server, once cost and cooldown are paid.
+    /// </summary>
+    [Server]
+    protected virtual void PerformOnServer(Field target)
+    {
     }
 
     [ClientRpc]

@@ -14,4 +14,13 @@ public abstract class Trait : BaseNetworkBehaviour, IHasDescription
     public abstract string Description { get; }
 
     public Sprite Icon { get { return this.icon; } }
+
+    /// <summary>
+    /// Called on the server once the trait's character has its skills; a trait hooks into them
+    /// here.
+    /// </summary>
+    [Server]
+    public virtual void Init(CharacterData character)
+    {
+    }
 }
