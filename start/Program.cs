@@ -20,7 +20,7 @@ public static class Program
             MenuScene.RunWikiGenerator();
             return 0;
         }
-        LoadMenu();
+        LoadMenu(settings);
 
         var lines = new BlockingCollection<string>();
         new Thread(() =>
@@ -44,9 +44,11 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Registers the scenes and builds the menu, as the player opens the game.</summary>
-    public static void LoadMenu()
+    /// <summary>Opens the match server's port, registers the scenes and builds the menu, as the
+    /// player opens the game.</summary>
+    public static void LoadMenu(Settings settings)
     {
+        MatchServer.Listen(settings.MatchPort);
         Engine.Scenes["Menu"] = () =>
         {
             MenuScene.Build();

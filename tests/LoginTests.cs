@@ -86,8 +86,7 @@ public class LoginTests : MenuTest
 
         MatchmakerClient.Instance.Disconnect();
         Engine.Reset();
-        MenuScene.Build();
-        MenuScene.Start();
+        Program.LoadMenu(new Settings(new string[0]));
         Until(() => MatchmakerClient.Instance != null && MatchmakerClient.Instance.IsLoggedIn);
         Shows("Gold/text: 400");
     }

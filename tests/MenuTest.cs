@@ -22,8 +22,7 @@ public abstract class MenuTest : SceneTest
         args.CopyTo(serverArgs, 0);
         serverArgs[args.Length] = "--api-port=" + port;
         servers = Program.StartServers(new Settings(serverArgs));
-        MenuScene.Build();
-        MenuScene.Start();
+        Program.LoadMenu(new Settings(args));
     }
 
     public override void Dispose()

@@ -43,7 +43,8 @@ public static class MatchServer
 
         if (type == MatchTypes.RANKED)
         {
-            board.StartDraft(ids => Place(board, fields, ids, board.EastPlayer == null ? null : BotTeam(ids)));
+            var all = Enumerable.Range(0, CharacterContainer.Instance.characters.Length).ToList();
+            board.StartDraft(PlayerInfo.Instance.AvailableCharacters, all, Column(fields, 1, 4), Column(fields, Columns - 2, 4));
             return;
         }
         if (type == MatchTypes.SOLO_SKELETONS)
@@ -60,10 +61,6 @@ public static class MatchServer
             board.SpawnTeam(board.EastPlayer, bot, Column(fields, Columns - 2, bot.Count));
         }
         board.StartMatch();
-    }
-
-    private static void Place(Board board, Field[,] fields, IList<int> west, IList<int> east)
-    {
     }
 
     /// <summary>The bot's team: the first characters of the container, as many as the player's.</summary>

@@ -164,9 +164,10 @@ namespace UnityEngine.Networking
         internal static bool ConnectLocalClient(int port)
         {
             if (!active || port != listenPort) return false;
+            var spawnedBefore = objects.ToList();
             LocalConnection = new NetworkConnection(0);
+            foreach (var identity in spawnedBefore) StartOnClient(identity);
             if (handlers.TryGetValue(MsgType.Connect, out var handler)) handler(new NetworkMessage { msgType = MsgType.Connect, conn = LocalConnection });
-            foreach (var identity in objects.ToList()) StartOnClient(identity);
             return true;
         }
 
