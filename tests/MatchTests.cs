@@ -218,7 +218,9 @@ public class MatchTests : MatchTest
     public void TheRankedDraftBansThenPicksInTurnAndStartsWithThePicks()
     {
         var container = CharacterContainer.Instance;
+        // The draft takes twelve characters: the container's, repeated if it has fewer.
         container.characters = Enumerable.Repeat(container.characters, 3).SelectMany(c => c).Take(12).ToArray();
+        string[] Names(params int[] ids) => ids.Select(id => container.characters[id].Name).ToArray();
         board.SetupMatch("ranked", player, bot);
         board.StartDraft(container.All, container.All, line.Take(4).ToList(), line.Skip(6).ToList());
         Assert.True(PickBanController.Instance.gameObject.activeSelf);
@@ -238,15 +240,15 @@ public class MatchTests : MatchTest
 
         // Out of time, the player picks the first character left: 2; the bot picks 3.
         Engine.RunUntil(() => bot.IsMyTurn);
-        Assert.Contains("YOU PICKED Fia", Log);
+        Assert.Contains("YOU PICKED " + Names(2)[0], Log);
         foreach (var id in new[] { 4, 6, 8 })
         {
             Engine.RunUntil(() => player.IsMyTurn);
             PickBanController.Instance.PickCharacter(id);
         }
         Assert.True(Engine.RunUntil(() => !board.IsDrafting));
-        Assert.Equal(new[] { "Fia", "Ogg", "Chase", "Galen" }, line.Take(4).Select(f => f.Character.Name));
-        Assert.Equal(new[] { "Galen", "Nyx", "Fia", "Ogg" }, line.Skip(6).Select(f => f.Character.Name));
+        Assert.Equal(Names(2, 4, 6, 8), line.Take(4).Select(f => f.Character.Name));
+        Assert.Equal(Names(3, 5, 7, 9), line.Skip(6).Select(f => f.Character.Name));
         Assert.All(line.Skip(6), f => Assert.Same(bot, f.Character.OwnerPlayer));
 
         Assert.True(Engine.RunUntil(() => board.Status == Board.MatchStatus.STARTED));
