@@ -21,9 +21,7 @@ public static class MenuScene
         Wiring.Add<PlayerInfo>(new GameObject("PlayerInfo"));
         Wiring.Add<LoginStatusController>(new GameObject("LoginStatusController"));
         Wiring.Add<MatchmakerClient>(new GameObject("MatchmakerClient"));
-        var music = new GameObject("MusicController", typeof(AudioSource));
-        Wiring.Add<MusicController>(music, ("music", new[] { Blank<AudioClip>("menu"), Blank<AudioClip>("character select"), Blank<AudioClip>("match") }),
-            ("soundSource", music.AddComponent<AudioSource>()));
+        Music();
         Characters.Build();
         Prefabs.Container();
         Wiring.Add<Purchaser>(new GameObject("Purchaser"), ("productIds", CoinProducts));
@@ -41,6 +39,14 @@ public static class MenuScene
         Wiring.Add<MenuController>(menuController, ("loginUIRoot", loginUI), ("menuUIRootPrefab", MenuUI()),
             ("noInternetWindow", Window<BaseDialog>(menuController.transform, "NoInternetWindow", "No internet connection. Check your connection and try again.")),
             ("newVersionWindow", Window<BaseDialog>(menuController.transform, "NewVersionWindow", "A new version is available. Download it to play.")));
+    }
+
+    /// <summary>The music player, kept from the menu through the matches.</summary>
+    public static MusicController Music()
+    {
+        var music = new GameObject("MusicController", typeof(AudioSource));
+        return Wiring.Add<MusicController>(music, ("music", new[] { Blank<AudioClip>("menu"), Blank<AudioClip>("character select"), Blank<AudioClip>("match") }),
+            ("soundSource", music.AddComponent<AudioSource>()));
     }
 
     /// <summary>What the scene's start event did: the version check.</summary>

@@ -33,6 +33,7 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
+    [RequireComponent(typeof(RectTransform))]
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
