@@ -719,6 +719,8 @@ public class CharacterData : BoardNetworkBehaviour
         SkillSyncVarContainer syncVars = go.GetComponent<SkillSyncVarContainer>();
         syncVars.CasterGO = gameObject;
         syncVars.Cost = prefab.GetComponent<SkillSyncVarContainer>().Cost;
+        // No use of the new skill is under way.
+        syncVars.PerformFinished = true;
         return SpawnOwned(go);
     }
 

@@ -194,6 +194,7 @@ public static class Characters
         var texture = Wiring.Child(avatar.transform, "texture", typeof(SpriteRenderer), typeof(Animator));
         texture.GetComponent<SpriteRenderer>().sprite = Sprite.Blank(name.ToLower());
         avatar.AddComponent<CharacterControllableBehaviour>();
+        avatar.AddComponent<MouseOverTargetableBehaviour>();
         Wiring.Fill(avatar.AddComponent<CharacterAvatar>(), ("texture", texture), ("animator", texture.GetComponent<Animator>()));
         return avatar;
     }

@@ -209,6 +209,8 @@ public class Commands
         {
             foreach (var text in go.GetComponents<Text>().Where(t => t.enabled && t.text.Length > 0 && t.color.a > 0.01f))
                 output.WriteLine(Wiring.PathOf(go.transform) + ": " + text.text.Replace("\n", " | "));
+            foreach (var image in go.GetComponents<Image>().Where(i => i.enabled && i.sprite != null && i.color.a > 0.01f))
+                output.WriteLine(Wiring.PathOf(go.transform) + " [image]: " + image.sprite.name);
             foreach (var input in go.GetComponents<InputField>())
                 output.WriteLine(Wiring.PathOf(go.transform) + " [input]: " + input.text);
         }

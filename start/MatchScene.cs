@@ -47,6 +47,7 @@ public static class MatchScene
             ("enterableTextures", new[] { Sprite.Blank("grass") }), ("nonEnterableTextures", new[] { Sprite.Blank("rock") }));
         FieldPrefab.gameObject.AddComponent<SpriteRenderer>();
         FieldPrefab.gameObject.AddComponent<MouseOverTargetableBehaviour>();
+        FieldPrefab.gameObject.AddComponent<OnClickTargetableBehaviour>();
         Inspector.Set(FieldPrefab, "rangeIndicators", Enumerable.Range(0, 6).Select(i => Wiring.Child(FieldPrefab.transform, "range" + (Direction)i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray());
 
         PlayerPrefab = Wiring.Prefab<PlayerOnline>("Player");

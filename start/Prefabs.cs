@@ -48,7 +48,7 @@ public static class Prefabs
     {
         var ui = Engine.Prefab("CharacterUI");
         var menu = Wiring.Child(ui.transform, "SkillMenu");
-        Wiring.Add<CharacterSkillsController>(menu,
+        Wiring.Add<CharacterSkillsController>(menu, ("characterAvatar", Wiring.None),
             ("skillController1", Wiring.Add<SkillControllableBehaviour>(Wiring.Child(menu.transform, "Skill1"))),
             ("skillController2", Wiring.Add<SkillControllableBehaviour>(Wiring.Child(menu.transform, "Skill2"))),
             ("traitController", Wiring.Add<TraitController>(Wiring.Child(menu.transform, "Trait"))),

@@ -35,20 +35,23 @@ public static class Wiring
         return component;
     }
 
+    /// <summary>Given as a field's value, leaves the field unset: something else sets it at run time.</summary>
+    public static readonly object None = new object();
+
     public static T Fill<T>(T component, params (string field, object value)[] fields) where T : Component
     {
-        foreach (var (field, value) in fields) Inspector.Set(component, field, value);
-        FillUnset(component, 3);
+        foreach (var (field, value) in fields.Where(f => f.value != None)) Inspector.Set(component, field, value);
+        FillUnset(component, 3, fields.Where(f => f.value == None).Select(f => f.field).ToArray());
         return component;
     }
 
-    private static void FillUnset(Component component, int depth)
+    private static void FillUnset(Component component, int depth, params string[] skipped)
     {
         if (depth == 0) return;
         for (var t = component.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(component) is object set && !(set is Object o && o == null)) continue;
+                if (skipped.Contains(f.Name) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(component) is object set && !(set is Object o && o == null)) continue;
                 var value = Make(component.transform, f.Name, f.FieldType, depth);
                 if (value != null) f.SetValue(component, value);
             }
