@@ -14,7 +14,6 @@ namespace Facebook.Unity
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
     }
 
     public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
@@ -24,7 +23,6 @@ namespace Facebook.Unity
     {
         public string Error { get; set; }
         public bool Cancelled { get; set; }
-        public string RawResult { get; set; }
         public AccessToken AccessToken { get; set; }
     }
 
@@ -32,8 +30,7 @@ namespace Facebook.Unity
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
         public string TokenString { get; private set; }
-        public string UserId { get; private set; }
-        internal AccessToken(string token) { TokenString = token; UserId = token; }
+        internal AccessToken(string token) { TokenString = token; }
     }
 
     public static class FB
@@ -55,7 +52,7 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             AccessToken.CurrentAccessToken = string.IsNullOrEmpty(TestUserToken) ? null : new AccessToken(TestUserToken);
-            var result = new Result { Cancelled = AccessToken.CurrentAccessToken == null, AccessToken = AccessToken.CurrentAccessToken, RawResult = "" };
+            var result = new Result { Cancelled = AccessToken.CurrentAccessToken == null, AccessToken = AccessToken.CurrentAccessToken };
             callback?.Invoke(result);
         }
 
@@ -66,7 +63,7 @@ namespace Facebook.Unity
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
             {
                 Console.WriteLine("Facebook: app invite " + appLinkUrl);
-                callback?.Invoke(new Result { Cancelled = true, RawResult = "" });
+                callback?.Invoke(new Result { Cancelled = true });
             }
         }
     }

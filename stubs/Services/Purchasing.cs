@@ -20,24 +20,19 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public string localizedPriceString { get; internal set; }
-        public string isoCurrencyCode { get; internal set; }
     }
 
     public class Product
     {
         public ProductDefinition definition { get; internal set; }
         public ProductMetadata metadata { get; internal set; }
-        public bool availableToPurchase { get { return true; } }
         public string transactionID { get; internal set; }
-        public string receipt { get; internal set; }
-        public bool hasReceipt { get { return receipt != null; } }
     }
 
     public class ProductCollection
     {
         internal readonly List<Product> list = new List<Product>();
         public Product WithID(string id) { return list.FirstOrDefault(p => p.definition.id == id); }
-        public Product[] all { get { return list.ToArray(); } }
     }
 
     public class PurchaseEventArgs
@@ -105,7 +100,7 @@ namespace UnityEngine.Purchasing
                 store.products.list.Add(new Product
                 {
                     definition = builder.products[i],
-                    metadata = new ProductMetadata { localizedPriceString = "$" + (0.99m + i).ToString("0.00"), isoCurrencyCode = "USD" }
+                    metadata = new ProductMetadata { localizedPriceString = "$" + (0.99m + i).ToString("0.00") }
                 });
             listener.OnInitialized(store, store);
         }
@@ -115,7 +110,6 @@ namespace UnityEngine.Purchasing
         {
             var product = store.products.WithID(productId);
             product.transactionID = "test-" + ++transactions;
-            product.receipt = "{\"TransactionID\":\"" + product.transactionID + "\"}";
             return store.listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
         }
     }

@@ -28,7 +28,6 @@ namespace UnityEngine.Networking
     public class NetworkConnection
     {
         public int connectionId;
-        public bool isReady = true;
         public readonly List<GameObject> playerControllers = new List<GameObject>();
         public NetworkConnection(int connectionId) { this.connectionId = connectionId; }
     }
@@ -48,7 +47,6 @@ namespace UnityEngine.Networking
 
     public sealed class NetworkIdentity : MonoBehaviour
     {
-        public bool localPlayerAuthority;
         public NetworkInstanceId netId { get; internal set; }
         public bool isServer { get; internal set; }
         public bool isClient { get; internal set; }
@@ -66,16 +64,13 @@ namespace UnityEngine.Networking
         public bool isClient { get { return netIdentity.isClient; } }
         public bool isLocalPlayer { get { return netIdentity.isLocalPlayer; } }
         public bool hasAuthority { get { return netIdentity.hasAuthority; } }
-        public bool localPlayerAuthority { get { return netIdentity.localPlayerAuthority; } }
         public NetworkInstanceId netId { get { return netIdentity.netId; } }
         public NetworkConnection connectionToClient { get { return netIdentity.connectionToClient; } }
-        public NetworkConnection connectionToServer { get { return NetworkServer.LocalConnection; } }
 
         public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
         public virtual void OnStartLocalPlayer() { }
         public virtual void OnStartAuthority() { }
-        public virtual void OnStopAuthority() { }
         public virtual void OnNetworkDestroy() { }
     }
 
@@ -187,7 +182,6 @@ namespace UnityEngine.Networking
         public int networkPort = 7777;
         /// <summary>The scenes loaded when the client connects and when it stops.</summary>
         public string onlineScene, offlineScene;
-        public bool isNetworkActive { get; private set; }
         public NetworkConnection clientConnection { get; private set; }
 
         protected virtual void Awake()
@@ -201,33 +195,16 @@ namespace UnityEngine.Networking
             DontDestroyOnLoad(gameObject);
         }
 
-        public bool StartServer()
-        {
-            isNetworkActive = NetworkServer.Listen(networkPort);
-            OnStartServer();
-            return isNetworkActive;
-        }
-
         public void StartClient()
         {
-            isNetworkActive = true;
-            OnStartClient();
             if (string.IsNullOrEmpty(onlineScene) || !NetworkServer.active || NetworkServer.listenPort != networkPort) Connect();
             else Engine.LoadScene(onlineScene, Connect);
         }
 
         private void Connect()
         {
-            if (NetworkServer.ConnectLocalClient(networkPort))
-            {
-                clientConnection = NetworkServer.LocalConnection;
-                OnClientConnect(clientConnection);
-            }
-            else
-            {
-                isNetworkActive = false;
-                OnClientDisconnect(new NetworkConnection(0));
-            }
+            if (NetworkServer.ConnectLocalClient(networkPort)) clientConnection = NetworkServer.LocalConnection;
+            else OnClientDisconnect(new NetworkConnection(0));
         }
 
         public void StopClient()
@@ -235,15 +212,13 @@ namespace UnityEngine.Networking
             if (clientConnection == null) return;
             NetworkServer.DisconnectLocalClient();
             clientConnection = null;
-            isNetworkActive = false;
-            OnStopClient();
             if (!string.IsNullOrEmpty(offlineScene)) Engine.LoadScene(offlineScene);
         }
 
-        public virtual void OnStartServer() { }
-        public virtual void OnStartClient() { }
-        public virtual void OnStopClient() { }
-        public virtual void OnClientConnect(NetworkConnection conn) { }
-        public virtual void OnClientDisconnect(NetworkConnection conn) { }
+        /// <summary>The client learns that no match server answered.</summary>
+        public virtual void OnClientDisconnect(NetworkConnection conn)
+        {
+            Debug.Log("Disconnected: no match server listens at " + networkAddress + ":" + networkPort);
+        }
     }
 }

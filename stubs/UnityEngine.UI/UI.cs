@@ -8,24 +8,12 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-    }
-
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }
 
@@ -37,47 +25,37 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public bool supportRichText = true;
     }
 
     public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type;
         public float fillAmount = 1;
-        public bool preserveAspect;
     }
 
     public class HorizontalLayoutGroup : UIBehaviour
     {
-        public float spacing;
     }
 
     public class Shadow : UIBehaviour
     {
-        public Color effectColor = new Color(0, 0, 0, 0.5f);
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
 
         public Selectable FindSelectableOnDown() { return Next(1); }
         public Selectable FindSelectableOnUp() { return Next(-1); }
         public Selectable FindSelectableOnRight() { return Next(1); }
-        public Selectable FindSelectableOnLeft() { return Next(-1); }
 
         /// <summary>The next active selectable among the siblings' subtrees of the same parent, in order.</summary>
         private Selectable Next(int step)
@@ -107,58 +85,20 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        [SerializeField] private bool isOnState;
-
-        public bool isOn
-        {
-            get { return isOnState; }
-            set
-            {
-                if (isOnState == value) return;
-                isOnState = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (interactable && isActiveAndEnabled) isOn = !isOn;
-        }
-    }
-
     public class InputField : Selectable, IPointerClickHandler
     {
-        public enum ContentType { Standard, Password, EmailAddress, Name }
-        public class SubmitEvent : UnityEvent<string> { }
-        public class OnChangeEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public ContentType contentType;
-        public int characterLimit;
-        public bool isFocused { get; private set; }
         [SerializeField] private string textValue = "";
 
         public string text
         {
             get { return textValue; }
-            set
-            {
-                textValue = value ?? "";
-                onValueChanged.Invoke(textValue);
-            }
+            set { textValue = value ?? ""; }
         }
 
-        public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
-
+        /// <summary>A click selects the field for typing.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             Select();
-            ActivateInputField();
         }
     }
 }
@@ -185,7 +125,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
         public GameObject pointerEnter, pointerPress;
         public RaycastResult pointerCurrentRaycast;
-        public int pointerId;
     }
 
     public struct RaycastResult

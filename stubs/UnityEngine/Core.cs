@@ -87,9 +87,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Set(key, null); }
-        public static void Save() { }
     }
 
     public static class Random
@@ -102,12 +99,9 @@ namespace UnityEngine
 
     public enum KeyCode { None, Tab, Escape, Return, Space }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public Vector2 position, deltaPosition;
-        public TouchPhase phase;
     }
 
     public static class Input

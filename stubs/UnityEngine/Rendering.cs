@@ -5,28 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width = 1, height = 1;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture : Object { }
 
     public class Sprite : Object
     {
-        public Texture2D texture = new Texture2D(1, 1);
-        public Rect rect = new Rect(0, 0, 1, 1);
-
         /// <summary>A blank placeholder in place of missing art.</summary>
         public static Sprite Blank(string name) { return new Sprite { name = name }; }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
@@ -35,12 +19,10 @@ namespace UnityEngine
         [SerializeField] private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         [SerializeField] private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Color color = Color.white;
-        public Shader shader;
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material() { }
         public Material(Material source)
         {
-            shader = source.shader;
             color = source.color;
             floats = new Dictionary<string, float>(source.floats);
             vectors = new Dictionary<string, Vector4>(source.vectors);
@@ -48,12 +30,10 @@ namespace UnityEngine
         }
 
         public void SetFloat(string property, float value) { floats[property] = value; }
-        public float GetFloat(string property) { return floats.TryGetValue(property, out var v) ? v : 0; }
         public void SetColor(string property, Color value) { color = value; }
         public void SetVector(string property, Vector4 value) { vectors[property] = value; }
         public Vector4 GetVector(string property) { return vectors.TryGetValue(property, out var v) ? v : Vector4.zero; }
         public void SetTexture(string property, Texture value) { textures[property] = value; }
-        public Texture GetTexture(string property) { return textures.TryGetValue(property, out var v) ? v : null; }
     }
 
     public class Renderer : Component
@@ -66,28 +46,21 @@ namespace UnityEngine
         /// is set), made on first access.</summary>
         public Material material
         {
-            get { return ownMaterial ?? (ownMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null)); }
+            get { return ownMaterial ?? (ownMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material()); }
             set { ownMaterial = value; }
         }
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[0];
-        public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, value); } }
-        public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1, endWidth = 1;
         public void SetPositions(Vector3[] values) { positions = (Vector3[])values.Clone(); }
-        public void SetPosition(int index, Vector3 value) { positions[index] = value; }
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -98,10 +71,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public readonly List<string> Triggers = new List<string>();
         public void SetTrigger(string name) { Triggers.Add(name); }
-        public void ResetTrigger(string name) { Triggers.Remove(name); }
-        public void SetBool(string name, bool value) { }
-        public void SetFloat(string name, float value) { }
-        public void Play(string stateName) { }
         public void Rebind() { Triggers.Clear(); }
     }
 
@@ -115,7 +84,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
@@ -131,7 +100,6 @@ namespace UnityEngine
         {
             internal ParticleSystem system;
             public MinMaxGradient startColor { get { return system.startColor; } set { system.startColor = value; } }
-            public bool loop { get { return system.looping; } set { system.looping = value; } }
         }
 
         public struct MinMaxGradient
@@ -150,7 +118,6 @@ namespace UnityEngine
         public MinMaxGradient startColor;
         public bool emitting = true;
         public EmissionModule emission { get { return new EmissionModule { system = this }; } }
-        public bool looping;
         public bool isPlaying { get; private set; }
         public MainModule main { get { return new MainModule { system = this }; } }
         public void Play() { isPlaying = true; }
@@ -159,13 +126,5 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public int sortingOrder;
-        public Camera worldCamera;
-    }
-
-    public class CanvasGroup : Component
-    {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }
