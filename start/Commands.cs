@@ -66,6 +66,10 @@ public class Commands
         {
             output.WriteLine("error: " + e.Message);
         }
+        catch (TargetInvocationException e)
+        {
+            output.WriteLine("error: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+        }
         return true;
     }
 
