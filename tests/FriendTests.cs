@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -42,6 +43,29 @@ public class FriendTests : MenuTest
             bob.Do("call RequestRow(Clone) Decline");
             Do("wait 1s");
             Assert.Null(Wiring.Find("FriendRow(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void FriendRowsAreSortedByName()
+    {
+        using (var bob = new SecondGame(apiPort))
+        using (var abe = new SecondGame(apiPort))
+        {
+            SignUp("Ann");
+            Do("call FriendList Show");
+            foreach (var (friend, name) in new[] { (bob, "Bob"), (abe, "Abe") })
+            {
+                friend.SignUp(name);
+                friend.Do("call FriendList Show");
+                Do("type InviteFriendsWindow/playerName " + name);
+                Do("call InviteFriendsWindow InvitePlayer");
+                friend.Shows("RequestRow(Clone)/requestorName: Ann");
+                friend.Do("call RequestRow(Clone) Accept");
+                Shows("FriendRow(Clone)/friendName: " + name);
+            }
+            var rows = Wiring.Find("FriendList/listRoot").transform.Cast<Transform>().Select(t => t.GetComponent<FriendRow>()).Where(r => r != null);
+            Assert.Equal(new[] { "Abe", "Bob" }, rows.Select(r => r.Name));
         }
     }
 
