@@ -28,7 +28,7 @@ public static class MatchScene
         camera.transform.position = new Vector3(0, 0, -10);
 
         var loading = Wiring.Child(null, "LoadingScreen");
-        Label(loading.transform, "Loading...");
+        Prefabs.Label(loading.transform, "Loading...");
         Wiring.Add<LoadingScreenController>(loading);
         Wiring.Add<EndTurnButtonController>(Wiring.Child(null, "EndTurnButton"));
         Wiring.Add<TimerController>(Wiring.Child(null, "Timer"));
@@ -62,11 +62,6 @@ public static class MatchScene
             ("skeletonPrefab", SkeletonPrefab), ("skeletonBotPrefab", SkeletonBotPrefab), ("botPrefab", BotPrefab), ("idlePlayerPrefab", BotPrefab),
             ("skeletonModeController", Wiring.Prefab<SkeletonsModeController>("SkeletonsModeController",
                 ("nyx", Sprite.Blank("nyx")), ("chase", Sprite.Blank("chase")), ("fia", Sprite.Blank("fia")), ("galen", Sprite.Blank("galen")))));
-    }
-
-    private static void Label(Transform parent, string text)
-    {
-        Wiring.Child(parent, "label", typeof(Text)).GetComponent<Text>().text = text;
     }
 
     private static void EndGameDialog()

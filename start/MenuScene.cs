@@ -70,7 +70,7 @@ public static class MenuScene
         Wiring.Add<GoldController>(Wiring.Child(t, "Gold"));
         Wiring.Add<UnlimitedModeToggle>(Wiring.Child(t, "UnlimitedModeToggle"));
         Wiring.Add<ConnectionLostWarningController>(Wiring.Child(t, "ConnectionLostWarning"));
-        Label(t.Find("ConnectionLostWarning/warningRoot"), "Connection lost, reconnecting...");
+        Prefabs.Label(t.Find("ConnectionLostWarning/warningRoot"), "Connection lost, reconnecting...");
         Wiring.Add<TipTextController>(Wiring.Child(t, "TipText", typeof(Text)));
 
         var play = Wiring.Child(t, "Play");
@@ -88,17 +88,17 @@ public static class MenuScene
         var shopCell = Prefabs.CharacterCell<ShopCharacterButton>(Engine.Prefab("ShopCell")).transform;
         shopCell.Find("costText").SetParent(shopCell.Find("costRoot"), false);
         var shop = Wiring.Add<ShopController>(Wiring.Child(t, "Shop"), ("characterCellPrefab", shopCell.gameObject));
-        Label(t.Find("Shop/errorView"), "The shop could not be loaded.");
+        Prefabs.Label(t.Find("Shop/errorView"), "The shop could not be loaded.");
         Window<CharacterDetailsController>(t, "CharacterDetails", null, ("imagePrefab", Prefabs.ImagePrefab()));
         var buyMoney = Wiring.Add<BuyMoneyController>(Wiring.Child(t, "BuyMoney"), ("overlay", Window<BaseDialog>(t, "BuyMoneyWindow", "Get more gold")));
         foreach (var product in CoinProducts)
             Wiring.Add<CoinShopButtonController>(Wiring.Child(t.Find("BuyMoneyWindow"), product), ("productId", product));
         var news = Wiring.Add<NewsController>(Wiring.Child(t, "News"));
-        Label(t.Find("News/errorView"), "The news could not be loaded.");
+        Prefabs.Label(t.Find("News/errorView"), "The news could not be loaded.");
         var help = Wiring.Add<HelpSectionController>(Wiring.Child(t, "Help"));
         Wiring.Add<FriendList>(Wiring.Child(t, "FriendList"), ("friendRowPrefab", Wiring.Prefab<FriendRow>("FriendRow")), ("requestRowPrefab", Wiring.Prefab<RequestRow>("RequestRow")));
         t.Find("FriendList/itsEmptyHere").SetParent(t.Find("FriendList/listRoot"), false);
-        Label(t.Find("FriendList/listRoot/itsEmptyHere"), "It's empty here. Invite your friends!");
+        Prefabs.Label(t.Find("FriendList/listRoot/itsEmptyHere"), "It's empty here. Invite your friends!");
         Window<InviteFriendsWindowController>(t, "InviteFriendsWindow", "Invite a friend by name.");
         Window<ChallengeWindowController>(t, "ChallengeWindow", null);
         Window<WaitingForChallengeResponseWindowController>(t, "WaitingForChallengeResponseWindow", "Waiting for your friend to answer...");
@@ -120,16 +120,11 @@ public static class MenuScene
     private static T Window<T>(Transform parent, string name, string label, params (string, object)[] fields) where T : Component
     {
         var go = Wiring.Child(parent, name);
-        if (label != null) Label(go.transform, label);
+        if (label != null) Prefabs.Label(go.transform, label);
         var window = Wiring.Add<T>(go, fields);
         // A request dialog's warning text sits inside the warning it shows and hides.
         if (window is RequestDialog) go.transform.Find("warningText").SetParent(go.transform.Find("warningRoot"), false);
         return window;
-    }
-
-    private static void Label(Transform parent, string text)
-    {
-        Wiring.Child(parent, "label", typeof(Text)).GetComponent<Text>().text = text;
     }
 
     private static T Blank<T>(string name) where T : Object, new()

@@ -59,6 +59,12 @@ public static class Prefabs
         return ui;
     }
 
+    /// <summary>A text that says what a window is, so that it can be read on screen.</summary>
+    public static void Label(Transform parent, string text)
+    {
+        Wiring.Child(parent, "label", typeof(Text)).GetComponent<Text>().text = text;
+    }
+
     public static DescriptionDialogController Description(Transform parent, string name)
     {
         return Wiring.Add<DescriptionDialogController>(Wiring.Child(parent, name));

@@ -109,26 +109,22 @@ namespace UnityEngine
         /// <summary>The start's commands set these; what is pressed this frame is forgotten at its end.</summary>
         public static Vector3 mousePosition;
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        private static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3];
-        private static readonly List<Touch> touches = new List<Touch>();
 
         public static void PressKey(KeyCode key) { held.Add(key); down.Add(key); }
-        public static void MouseButton(int button, bool pressed) { (pressed ? mouseDown : mouseUp)[button] = true; }
-        public static void SetTouches(params Touch[] list) { touches.Clear(); touches.AddRange(list); }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
-        public static int touchCount { get { return touches.Count; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
+        /// <summary>The commands give pointer events, not mouse buttons: no button is ever pressed.</summary>
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
+        /// <summary>No finger pinches: the commands give one pointer at a time.</summary>
+        public static int touchCount { get { return 0; } }
+        public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException(nameof(index)); }
 
         internal static void EndFrame()
         {
             held.Clear();
             down.Clear();
-            Array.Clear(mouseDown, 0, 3);
-            Array.Clear(mouseUp, 0, 3);
         }
     }
 

@@ -36,8 +36,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 
-        public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
-
         /// <summary>The object's root survives scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
@@ -240,11 +238,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
-
-        public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>Invokes Unity's messages by name, private ones included, as Unity does.</summary>
