@@ -12,8 +12,6 @@ public static class MatchScene
     public static Field FieldPrefab { get; private set; }
     public static PlayerOnline PlayerPrefab { get; private set; }
     public static PlayerOnline BotPrefab { get; private set; }
-    public static PlayerOnline SkeletonBotPrefab { get; private set; }
-    public static CharacterData SkeletonPrefab { get; private set; }
 
     public static void Build()
     {
@@ -52,14 +50,12 @@ public static class MatchScene
 
         PlayerPrefab = Wiring.Prefab<PlayerOnline>("Player");
         BotPrefab = Wiring.Prefab<IdleBot>("Bot").GetComponent<PlayerOnline>();
-        SkeletonBotPrefab = Wiring.Prefab<IdleBot>("SkeletonBot").GetComponent<PlayerOnline>();
-        SkeletonPrefab = Characters.Skeleton();
         var board = Engine.Prefab("Board");
         board.AddComponent<InheritedVisibilityHandler>();
         Wiring.Fill(board.AddComponent<BoardGenerator>(), ("fieldPrefab", FieldPrefab.gameObject));
         BoardPrefab = Wiring.Fill(board.AddComponent<Board>(),
             ("boardBackgrounds", new[] { Sprite.Blank("random board"), Sprite.Blank("board v1") }),
-            ("skeletonPrefab", SkeletonPrefab), ("skeletonBotPrefab", SkeletonBotPrefab), ("botPrefab", BotPrefab), ("idlePlayerPrefab", BotPrefab),
+            ("skeletonPrefab", Characters.Skeleton()), ("skeletonBotPrefab", Wiring.Prefab<IdleBot>("SkeletonBot").GetComponent<PlayerOnline>()), ("botPrefab", BotPrefab), ("idlePlayerPrefab", BotPrefab),
             ("skeletonModeController", Wiring.Prefab<SkeletonsModeController>("SkeletonsModeController",
                 ("nyx", Sprite.Blank("nyx")), ("chase", Sprite.Blank("chase")), ("fia", Sprite.Blank("fia")), ("galen", Sprite.Blank("galen")))));
     }
