@@ -1,6 +1,7 @@
 // The start: does the Unity player's part for the game's scripts. It reads the settings, starts
 // the backend and matchmaker stand-ins (unless they already run), builds the menu scene, calls
 // MenuController.CheckVersionCode as the scene did, then runs frames and takes typed commands.
+// When it ends, it stops the servers it started.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -12,7 +13,7 @@ public static class Program
     {
         var settings = new Settings(args);
         Configure(settings);
-        if (settings.StartServers && !settings.Wiki) StartServers(settings);
+        var servers = settings.StartServers && !settings.Wiki ? StartServers(settings) : default;
         Engine.RealTime = true;
         if (settings.Wiki)
         {
@@ -41,6 +42,9 @@ public static class Program
             else if (lines.IsCompleted) break;
             else Engine.Frame();
         }
+        // Stopping the servers closes their links, so the games connected to them see it.
+        servers.matchmaker?.Stop();
+        servers.backend?.Stop();
         return 0;
     }
 

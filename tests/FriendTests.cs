@@ -125,6 +125,23 @@ public class ConnectionTests : MenuTest
     }
 }
 
+public class QuitTests
+{
+    [Fact]
+    public void QuittingTheGameThatRunsTheServersLogsOutTheOther()
+    {
+        var port = MenuTest.FreePort();
+        using (var first = new SecondGame(port, "start"))
+        using (var second = new SecondGame(port))
+        {
+            second.SignUp("Ann");
+            first.Do("quit");
+            second.Shows("warningRoot/label: Connection lost, reconnecting...");
+            second.Shows("warningText: You were disconnected from the server");
+        }
+    }
+}
+
 public class FacebookTests : MenuTest
 {
     public FacebookTests() : base("--facebook-token=fb-cid") { }

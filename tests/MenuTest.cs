@@ -41,7 +41,7 @@ public abstract class MenuTest : SceneTest
         return all;
     }
 
-    private static int FreePort()
+    internal static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

@@ -6,7 +6,8 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// A second running game: the start in its own process, against the stand-ins this test runs,
+/// A second running game: the start in its own process, against the stand-ins this test runs (or
+/// running them itself, with servers "start"),
 /// driven through its standard input as a person types.
 /// </summary>
 public sealed class SecondGame : IDisposable
@@ -14,7 +15,7 @@ public sealed class SecondGame : IDisposable
     private readonly Process process;
     private readonly StringBuilder output = new StringBuilder();
 
-    public SecondGame(int apiPort)
+    public SecondGame(int apiPort, string servers = "external")
     {
         var start = Path.Combine(AppContext.BaseDirectory, "start.dll");
         var info = new ProcessStartInfo("dotnet")
@@ -23,7 +24,7 @@ public sealed class SecondGame : IDisposable
             RedirectStandardOutput = true,
             UseShellExecute = false,
         };
-        foreach (var arg in new[] { start, "--servers=external", "--api-port=" + apiPort, "--prefs=" + Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N")) })
+        foreach (var arg in new[] { start, "--servers=" + servers, "--api-port=" + apiPort, "--prefs=" + Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N")) })
             info.ArgumentList.Add(arg);
         process = Process.Start(info);
         process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
