@@ -3,10 +3,12 @@ using UnityEngine;
 public class SurrenderButtonController : BaseBehaviour
 {
     /// <summary>
-    /// Sends the surrender command to the server through the local player.
+    /// Tells the end-game dialog, then sends the surrender command to the server through the local
+    /// player.
     /// </summary>
     public void OnClick()
     {
+        EndGameDialogController.Instance.Surrendered = true;
         PlayerOnline.Instance.CallCmdSurrender();
     }
 }

@@ -49,10 +49,11 @@ public static class MenuScene
             ("soundSource", music.AddComponent<AudioSource>()));
     }
 
-    /// <summary>What the scene's start event did: the version check.</summary>
+    /// <summary>What the scene's start event did: the version check, which a matchmaker login kept
+    /// from a match skips.</summary>
     public static void Start()
     {
-        Object.FindObjectOfType<MenuController>().CheckVersionCode();
+        if (!MatchmakerClient.Instance.IsLoggedIn) Object.FindObjectOfType<MenuController>().CheckVersionCode();
     }
 
     /// <summary>Runs the WikiGenerator over every character, printing the wiki markup.</summary>

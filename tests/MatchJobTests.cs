@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -159,28 +160,48 @@ public class NormalMatchTests : MatchJobTest
     [Fact]
     public void SurrenderingLosesAndBeatingEveryEnemyWinsGold()
     {
+        DebugUtils.unlimitedMode = true;
         Play(1);
+        MoveChase();
+        for (int i = 0; i < 3; i++) AttackFirstEnemy();
         Do("call SurrenderButton OnClick");
-        Shows("EndGameDialog/topText [image]: DEFEAT");
+        Do("wait 3s");
+        Assert.Contains("EndGameDialog/topText [image]: DEFEAT", Screen);
+
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
         Do("call EndGameDialog Disconnect");
         Shows("Gold/text: 400");
+        Do("wait 1s");
+        Console.SetOut(console);
+        Assert.DoesNotContain("CHECK VERSION CODE", log.ToString());
 
-        DebugUtils.unlimitedMode = true;
         Do("call Play OnClick");
         Do("call NormalSetup OnConfirm");
         Until(() => Board.Instance != null && Board.Instance.Status == Board.MatchStatus.STARTED);
-        var chase = Mine("Chase");
-        Do("drag Chase " + string.Join(" ", Enumerable.Range(1, 3).Select(i => Steps(chase.Field, Direction.E, i).name)));
-        Settle();
+        MoveChase();
         for (int i = 0; i < 40 && Enemies.Any(e => !e.IsDead); i++)
         {
-            var target = Enemies.First(e => !e.IsDead);
-            Do("drag Chase " + Wiring.PathOf(target.transform) + "#" + Array.IndexOf(Engine.Objects().Where(g => g.name == target.name).ToArray(), target.gameObject));
+            AttackFirstEnemy();
             Settle();
         }
         Shows("EndGameDialog/topText [image]: VICTORY");
         Assert.Contains("coinText: +10", Screen);
         Until(() => PlayerInfo.Instance.Gold == 410);
+    }
+
+    private void MoveChase()
+    {
+        var chase = Mine("Chase");
+        Do("drag Chase " + string.Join(" ", Enumerable.Range(1, 3).Select(i => Steps(chase.Field, Direction.E, i).name)));
+        Settle();
+    }
+
+    private void AttackFirstEnemy()
+    {
+        var target = Enemies.First(e => !e.IsDead);
+        Do("drag Chase " + Wiring.PathOf(target.transform) + "#" + Array.IndexOf(Engine.Objects().Where(g => g.name == target.name).ToArray(), target.gameObject));
     }
 }
 
