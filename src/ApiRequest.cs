@@ -65,17 +65,17 @@ public abstract class ApiRequest
         {
             case RequestMethodEnum.GET:
                 // GET sends the fields as query parameters, e.g. ?a=1&b=2&, keeping the trailing
-                // separator.
+                // separator. Values are URL-escaped.
                 address += "?";
                 foreach (KeyValuePair<string, JSONNode> pair in requestData)
                 {
-                    address += pair.Key + "=" + (string)pair.Value + "&";
+                    address += pair.Key + "=" + System.Uri.EscapeDataString((string)pair.Value) + "&";
                 }
                 request = new WWW(address);
                 break;
             case RequestMethodEnum.POST:
             default:
-                var postData = System.Text.Encoding.ASCII.GetBytes(requestData.ToString());
+                var postData = System.Text.Encoding.UTF8.GetBytes(requestData.ToString());
                 var headers = new Dictionary<string, string>();
                 headers.Add("Content-Type", "application/json");
                 request = new WWW(address, postData, headers);

@@ -120,6 +120,7 @@ public class BFS
     /// <summary>
     /// Walks back from the destination, each time taking a neighbour one step closer. Each step is
     /// counted under the opposite direction, so the totals describe travel from the source to the
+    /// destination. The walk stops where no neighbour is one step closer, as from an unreachable
     /// destination.
     /// </summary>
     public Dictionary<Direction, int> GetExamplePath(Field destination, DistanceMeasureMethod method)
@@ -135,6 +136,7 @@ public class BFS
 
         while (Distance(current, method) > 0)
         {
+            Field previous = current;
             for (int i = 0; i < 6; i++)
             {
                 Direction direction = (Direction)i;
@@ -149,6 +151,7 @@ public class BFS
                     break;
                 }
             }
+            if (current == previous) break;
         }
 
         return results;

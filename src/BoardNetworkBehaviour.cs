@@ -36,6 +36,7 @@ public class BoardNetworkBehaviour : BaseNetworkBehaviour
 		}
 
 		boardGO = global::Board.Instance.gameObject;
+		OnBoardWasSet();
 	}
 
 	protected virtual void OnBoardWasSet()

@@ -106,7 +106,7 @@ public class CharacterAvatar : ClientAvatar
 			Instantiate(characterUI.HealthSeparator, characterUI.Separators.transform);
 		
 		// Only for health that is not a multiple of 10. For health 35 the value rounds up to 40,
-		// the ratio is 40 / 35 ≈ 1.143, and anchorMax.x grows by 0.143.
+		// the ratio is 40 / 35 ≈ 1.143, and anchorMax.x is set to 1.143.
 		if(Mathf.FloorToInt(Character.Health.Value) % stepSize != 0)
 		{
 			int division = (int)character.Health.Value / stepSize;
@@ -115,7 +115,7 @@ public class CharacterAvatar : ClientAvatar
 			float decimals = ratio - Mathf.Floor(ratio);
 
 			//achtung: zeigt nur einen rest an
-			characterUI.Separators.anchorMax = new Vector2(characterUI.Separators.anchorMax.x + decimals, 
+			characterUI.Separators.anchorMax = new Vector2(1 + decimals, 
 				characterUI.Separators.anchorMax.y);
 		}
 	}

@@ -111,7 +111,7 @@ public class CharacterControllableBehaviour : MouseOverControllableBehaviour {
 
         // Dropping onto an enemy the character cannot attack cancels the whole queue, so no moves
         // are made either.
-        if (GetTargetField(target).Character != null && GetTargetField(target).Character.OwnerPlayer != Character.OwnerPlayer && !attackSkill.IsCastable()) {
+        if (GetTargetField(target) != null && GetTargetField(target).Character != null && GetTargetField(target).Character.OwnerPlayer != Character.OwnerPlayer && !attackSkill.IsCastable()) {
             switch (attackSkill.GetNotCastableReason()) {
                 case Skill.NotCastableReason.COOLDOWN:
                     TipTextController.Instance.Show("This character cannot attack any more this turn"); break;
@@ -126,7 +126,7 @@ public class CharacterControllableBehaviour : MouseOverControllableBehaviour {
         while (movementFields.Count > 0) {
             float hp = Character.Health.CurrentValue;
             movementSkill.Perform(movementFields.First.Value);
-            // Clearing the queue elsewhere also ends the wait.
+            // Clearing the queue elsewhere also ends the wait, and the commands with it.
             while (movementFields.Count > 0 && movementSkill != null && !movementSkill.PerformFinished) {
                 yield return null;
             }
@@ -140,6 +140,9 @@ public class CharacterControllableBehaviour : MouseOverControllableBehaviour {
             if (Character.Health.CurrentValue < hp - 1) {
                 Debug.Log("Character took damage while moving!");
                 movementFields.Clear();
+                yield break;
+            }
+            if (movementFields.Count == 0) {
                 yield break;
             }
             // If the character ended up somewhere other than the queued field, the remaining path

@@ -747,13 +747,14 @@ public class CharacterData : BoardNetworkBehaviour
             TurnAvatarTowardsBoardCenter();
         }
         // Hooks do not run for the initial state, so the synced values are pushed through their
-        // properties by hand to fill the cached components. The trait is not re-applied here.
+        // properties by hand to fill the cached components.
         OnFieldChanged(field);
         MovementSkillGO = movementSkillGO;
         AttackSkillGO = attackSkillGO;
         Skill1GO = skill1GO;
         Skill2GO = skill2GO;
         Skill3GO = skill3GO;       
+        TraitGO = traitGO;
 
 
         // On clients the collider is turned off.

@@ -75,12 +75,15 @@ public class ClientAnimator : BaseBehaviour
 		Animation skillAnim = skillAnimations.Dequeue();
 		yield return StartCoroutine(skillAnim.coroutine);
 		// Skills and buckets are added and removed in pairs, so First belongs to the skill just
-		// played.
-		foreach (Animation animation in nonSkillAnimations.First.Value)
+		// played. Clear during the skill leaves no bucket.
+		if (nonSkillAnimations.Count > 0)
 		{
-			StartCoroutine(ParallelCoroutine(animation.coroutine));
+			foreach (Animation animation in nonSkillAnimations.First.Value)
+			{
+				StartCoroutine(ParallelCoroutine(animation.coroutine));
+			}
+			nonSkillAnimations.RemoveFirst();
 		}
-		nonSkillAnimations.RemoveFirst();
 
 		while (parallelAnimations > 0)
 		{

@@ -236,7 +236,8 @@ public class MatchmakerClient : BaseBehaviour
         if (networkError != NetworkError.Ok)
         {
             Debug.LogError(string.Format("Error recieving event: {0} with recHostId: {1}, recConnectionId: {2}, recChannelId: {3}", networkError, hostId, recConnectionId, recChannelId));
-            return;
+            // A failed or timed-out link still ends in its disconnect.
+            if (recData != NetworkEventType.DisconnectEvent) return;
         }
         // Copies only the received bytes so the unused tail of the buffer is not decoded.
         byte[] buffer = new byte[receivedSize];
@@ -282,6 +283,8 @@ public class MatchmakerClient : BaseBehaviour
         }
         IsLoggedIn = retry > 0 && IsLoggedIn;
         connected = false;
+        // The next attempt adds a host of its own.
+        NetworkTransport.RemoveHost(hostId);
     }
 
     private void HandleDataEvent(JSONNode data)

@@ -45,7 +45,7 @@ public class NewsResponse
     {
         get
         {
-            if (string.Empty == data[CHARACTER].ToString())
+            if (string.Empty == data[CHARACTER].Value)
                 return null;
             return CharacterContainer.Instance.characters[data[CHARACTER].AsInt];
         }
@@ -69,7 +69,7 @@ public class NewsResponse
     {
         get
         {
-            if (Character == null || data[SKILL].ToString() == string.Empty)
+            if (Character == null || data[SKILL].Value == string.Empty)
                 return null;
             switch (data[SKILL].AsInt)
             {

@@ -191,11 +191,14 @@ public class PickBanController : BaseBehaviour
         Debug.Log((me ? "YOU" : "ENEMY") + " PICKED " + (id == -1 ? "-1" : CharacterContainer.Instance.characters[id].Name) +
                   (myTurn ? " NOW ITS MY TURN " : " ENEMY TURN"));
 
-        (me ? MyPicksIcons : EnemyPicksIcons).GetChild((me ? myPicks : enemyPicks).Count).GetComponent<PickBanCharacterButton>().Character =
-            new CharacterInfo(id);
+        if (id >= 0)
+            (me ? MyPicksIcons : EnemyPicksIcons).GetChild((me ? myPicks : enemyPicks).Count).GetComponent<PickBanCharacterButton>().Character =
+                new CharacterInfo(id);
         (me ? MyPicksIcons : EnemyPicksIcons).GetChild((me ? myPicks : enemyPicks).Count).GetComponent<Image>().color = Color.white;
 
-        (me ? myPicks : enemyPicks).Add(id);
+        // A negative id means no pick was made; as with bans, a distinct negative placeholder is
+        // stored so the HashSet still counts it.
+        (me ? myPicks : enemyPicks).Add(id < 0 ? -(TotalPicks + 1) : id);
 
         // Eight picks, four per side, ends the draft.
         if (TotalPicks == 8)

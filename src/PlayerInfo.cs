@@ -32,7 +32,7 @@ public class PlayerInfo : BaseBehaviour
             {
                 Tier++;
             }
-            else if (value < Tier * 200 - 100)
+            else if (value < Tier * 200 - 100 && Tier > 0)
             {
                 Tier--;
             }

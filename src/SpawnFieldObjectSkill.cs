@@ -44,7 +44,7 @@ public class SpawnFieldObjectSkill : CustomRangeSkill {
 		// Without a projectile prefab the animation finishes immediately and nothing is shown.
 		if (projectilePrefab != null) {
 			GameObject projObj = Instantiate(projectilePrefab, avatar.transform.position,
-						Quaternion.Euler(Vector3.forward * Vector2.Angle(moveVec, Vector3.forward)));
+						Quaternion.Euler(Vector3.forward * Mathf.Atan2(-moveVec.x, moveVec.y) * Mathf.Rad2Deg));
 			// The move runs on the avatar so the projectile is destroyed only after it arrives.
 			yield return avatar.StartCoroutine(MovementUtils.Move(projObj, target.transform.position, true));
 			Destroy(projObj);

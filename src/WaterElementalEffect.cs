@@ -80,7 +80,7 @@ public class WaterElementalEffect : StatusImmunityEffect
     {
         get
         {
-            return iceSkillGO.GetComponent<AttackSkill>();
+            return iceAttackSkillGO.GetComponent<AttackSkill>();
         }
     }
 
@@ -88,7 +88,7 @@ public class WaterElementalEffect : StatusImmunityEffect
     {
         get
         {
-            return iceSkillGO.GetComponent<AttackSkill>();
+            return airAttackSkillGO.GetComponent<AttackSkill>();
         }
     }
 

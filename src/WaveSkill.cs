@@ -33,6 +33,6 @@ public class WaveSkill : Skill {
 	protected override bool CanPerformImplementation (Field target, Field casterField) {
 		// Casting on the caster's own field is rejected since there is no direction for the wave
 		// to travel.
-		return base.CanPerformImplementation (target, casterField) && target != Caster.Field;
+		return base.CanPerformImplementation (target, casterField) && target != casterField;
 	}
 }

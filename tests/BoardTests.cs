@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,10 @@ public class BoardTests : SceneTest
         Assert.Equal(3, bfs.Distance(f[1, 2], DistanceMeasureMethod.CLASSIC));
         Assert.Equal(4, bfs.Distance(f[0, 3], DistanceMeasureMethod.IGNORE_OBSTACLES));
         Assert.Equal(999999, bfs.Distance(f[0, 1], DistanceMeasureMethod.CLASSIC));
+
+        Assert.Equal(3, bfs.GetExamplePath(f[0, 2], DistanceMeasureMethod.CLASSIC).Values.Sum());
+        var unreachable = Task.Run(() => bfs.GetExamplePath(f[0, 1], DistanceMeasureMethod.CLASSIC));
+        Assert.True(unreachable.Wait(5000), "the walk back from an unreachable field never ends");
     }
 
     [Fact]

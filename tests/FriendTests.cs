@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net.NetworkInformation;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -113,10 +114,13 @@ public class ConnectionTests : MenuTest
         try
         {
             SignUp("Ann");
+            int sockets = IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Length;
             servers.matchmaker.Stop();
             Shows("warningRoot/label: Connection lost, reconnecting...");
             Shows("warningText: You were disconnected from the server");
             Assert.Contains("Login/label: Welcome!", Screen);
+            // The matchmaker's socket and the game's are closed, and no attempt leaves one open.
+            Assert.True(IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Length <= sockets - 2);
         }
         finally
         {

@@ -163,14 +163,15 @@ public class NormalMatchTests : MatchJobTest
         DebugUtils.unlimitedMode = true;
         Play(1);
         MoveChase();
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
         for (int i = 0; i < 3; i++) AttackFirstEnemy();
         Do("call SurrenderButton OnClick");
         Do("wait 3s");
         Assert.Contains("EndGameDialog/topText [image]: DEFEAT", Screen);
+        Assert.DoesNotContain("Exception", log.ToString());
 
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
         Do("call EndGameDialog Disconnect");
         Shows("Gold/text: 400");
         Do("wait 1s");

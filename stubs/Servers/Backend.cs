@@ -164,7 +164,7 @@ namespace Servers
         }
 
         /// <summary>
-        /// GET fields come as ?a=1&b=2& (values as sent, unescaped); POST fields as a JSON object.
+        /// GET fields come as ?a=1&b=2& (values URL-escaped); POST fields as a JSON object.
         /// </summary>
         private static JSONNode ReadRequest(HttpListenerRequest request)
         {

@@ -1,9 +1,9 @@
 // Stand-in for UNet's low-level NetworkTransport: real UDP on loopback. A host is a UDP socket; a
 // connection is a handshake (connect, accept), then data datagrams, then a disconnect datagram.
 // ReceiveFromHost gives one event a call: Connect, Data, Disconnect or Nothing. A connect that no
-// one answers within ConnectTimeout seconds ends in a Disconnect, reported without an error as a
-// lost link is. One lock covers every call, so a server on its own thread and the game's main
-// thread may each use their own host.
+// one answers within ConnectTimeout seconds, or that is refused, ends in a Disconnect with the
+// Timeout error; a link the other side closes ends in one without an error. One lock covers every
+// call, so a server on its own thread and the game's main thread may each use their own host.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -185,7 +185,7 @@ namespace UnityEngine.Networking
                 catch (SocketException)
                 {
                     // A refused datagram: every connection not yet open has no one to answer it.
-                    foreach (var pair in host.Connections.Where(p => !p.Value.Open).ToList()) Drop(host, pair.Key);
+                    foreach (var pair in host.Connections.Where(p => !p.Value.Open).ToList()) Drop(host, pair.Key, NetworkError.Timeout);
                     continue;
                 }
                 if (datagram.Length == 0) continue;
@@ -212,18 +212,18 @@ namespace UnityEngine.Networking
                         if (id != 0) host.Events.Enqueue((NetworkEventType.DataEvent, id, datagram.Skip(1).ToArray(), NetworkError.Ok));
                         break;
                     case Bye:
-                        if (id != 0) Drop(host, id);
+                        if (id != 0) Drop(host, id, NetworkError.Ok);
                         break;
                 }
             }
             foreach (var pair in host.Connections.Where(p => !p.Value.Open && (DateTime.UtcNow - p.Value.Started).TotalSeconds > ConnectTimeout).ToList())
-                Drop(host, pair.Key);
+                Drop(host, pair.Key, NetworkError.Timeout);
         }
 
-        private static void Drop(Host host, int id)
+        private static void Drop(Host host, int id, NetworkError error)
         {
             host.Connections.Remove(id);
-            host.Events.Enqueue((NetworkEventType.DisconnectEvent, id, null, NetworkError.Ok));
+            host.Events.Enqueue((NetworkEventType.DisconnectEvent, id, null, error));
         }
     }
 }
