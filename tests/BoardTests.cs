@@ -1,5 +1,5 @@
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -48,8 +48,9 @@ public class BoardTests : SceneTest
         Assert.Equal(999999, bfs.Distance(f[0, 1], DistanceMeasureMethod.CLASSIC));
 
         Assert.Equal(3, bfs.GetExamplePath(f[0, 2], DistanceMeasureMethod.CLASSIC).Values.Sum());
-        var unreachable = Task.Run(() => bfs.GetExamplePath(f[0, 1], DistanceMeasureMethod.CLASSIC));
-        Assert.True(unreachable.Wait(5000), "the walk back from an unreachable field never ends");
+        var unreachable = new Thread(() => bfs.GetExamplePath(f[0, 1], DistanceMeasureMethod.CLASSIC)) { IsBackground = true };
+        unreachable.Start();
+        Assert.True(unreachable.Join(5000), "the walk back from an unreachable field never ends");
     }
 
     [Fact]
