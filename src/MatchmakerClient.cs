@@ -263,11 +263,10 @@ public class MatchmakerClient : BaseBehaviour
 
     /// <summary>
     /// Setting retry to zero makes OnDisconnect report the loss and clear login, and stops Update
-    /// from reconnecting.
+    /// from reconnecting. OnDisconnect also removes the host.
     /// </summary>
     public void Disconnect()
     {
-        NetworkTransport.RemoveHost(hostId);
         retry = 0;
         OnDisconnect();
     }
