@@ -20,8 +20,8 @@ public class Blink : BaseBehaviour
 	/// </summary>
 	protected virtual void Update()
 	{
-		int iterator = Mathf.FloorToInt(Time.time / interval);
-		float whereInInterval = Time.time - (iterator * interval);
+		int completedIntervals = Mathf.FloorToInt(Time.time / interval);
+		float whereInInterval = Time.time - (completedIntervals * interval);
 		spriteRenderer.color = new Color(ColorValue(whereInInterval, color.r), ColorValue(whereInInterval, color.g), ColorValue(whereInInterval, color.b), ColorValue(whereInInterval, color.a));
 	}
 

@@ -22,9 +22,9 @@ public abstract class CharacterButton<T> : BaseBehaviour  where T : CharacterInf
         {
             character = value;
             // Clears the previous character's images before adding the new ones.
-            foreach (var i in Images)
+            foreach (var image in Images)
             {
-                Destroy(i.gameObject);
+                Destroy(image.gameObject);
             }
 
             foreach (var s in character.Sprites)

@@ -24,9 +24,9 @@ public class CharacterData : BoardNetworkBehaviour
         {
             return true;
         }
-        foreach (var i in CanBeHitByProjectileEvent.GetInvocationList())
+        foreach (var handler in CanBeHitByProjectileEvent.GetInvocationList())
         {
-            if (!((ProjectileHitDelegate)i)(impactPoint))
+            if (!((ProjectileHitDelegate)handler)(impactPoint))
             {
                 return false;
             }

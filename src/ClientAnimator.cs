@@ -35,24 +35,24 @@ public class ClientAnimator : BaseBehaviour
 		nonSkillAnimations = new LinkedList<List<Animation>>();
 	}
 
-	public void EnqueueSkillAnimation(IEnumerator animation, string n)
+	public void EnqueueSkillAnimation(IEnumerator animation, string animationName)
 	{
-		n = id++ + " " + n;
-		skillAnimations.Enqueue(new Animation(n, animation));
+		animationName = id++ + " " + animationName;
+		skillAnimations.Enqueue(new Animation(animationName, animation));
 		// Each skill opens its own bucket. Later parallel animations join the newest bucket.
 		nonSkillAnimations.AddLast(new List<Animation>());
 	}
 
-	public void EnqueueParallelAnimation(IEnumerator animation, string n)
+	public void EnqueueParallelAnimation(IEnumerator animation, string animationName)
 	{
-		n = id++ + " " + n;
+		animationName = id++ + " " + animationName;
 		// With no skill pending, the animation starts at once.
 		if (nonSkillAnimations.Count == 0)
 		{
 			StartCoroutine(ParallelCoroutine(animation));
 			return;
 		}
-		nonSkillAnimations.Last.Value.Add(new Animation(n, animation));
+		nonSkillAnimations.Last.Value.Add(new Animation(animationName, animation));
 	}
 
 	public void Clear()

@@ -90,7 +90,7 @@ public class EndGameDialogController : BaseDialog {
   /// </summary>
   public void Show(bool victory, int gold) {
     Debug.Log("GAME FINISHED! " + victory);
-    EnableSomeStuff(victory, gold);
+    ShowResult(victory, gold);
     badge.sprite = victory ? chestSprite : skullSprite;
     barBackground.gameObject.SetActive(false);
     // After a surrender, pending animations are dropped so the dialog is not stuck waiting behind
@@ -107,7 +107,7 @@ public class EndGameDialogController : BaseDialog {
   /// Ranked result: a positive change counts as a win, and zero or less counts as a defeat.
   /// </summary>
   public void Show(int ratingChange, int gold) {
-    EnableSomeStuff(ratingChange > 0, gold);
+    ShowResult(ratingChange > 0, gold);
     badge.sprite = badges[PlayerInfo.Instance.Tier];
     // Fills the bar with the current rating before the animation changes it.
     SetBarText(ratingChange);
@@ -137,7 +137,7 @@ public class EndGameDialogController : BaseDialog {
     StartCoroutine(ShowAnimations(ratingChange));
   }
 
-  private void EnableSomeStuff(bool victory, int gold) {
+  private void ShowResult(bool victory, int gold) {
     // With zero or negative gold, coinRoot keeps its previous active state and coinText keeps its
     // old text.
     if (gold > 0) {

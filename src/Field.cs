@@ -252,34 +252,34 @@ public class Field : BoardNetworkBehaviour
         }
         set
         {
-            GameObject obj;
+            GameObject neighbourGO;
             if (value == null)
             {
-                obj = null;
+                neighbourGO = null;
             }
             else
             {
-                obj = value.gameObject;
+                neighbourGO = value.gameObject;
             }
             switch (dir)
             {
                 case Direction.NW:
-                    nwNeighbour = obj;
+                    nwNeighbour = neighbourGO;
                     break;
                 case Direction.NE:
-                    neNeighbour = obj;
+                    neNeighbour = neighbourGO;
                     break;
                 case Direction.E:
-                    eNeighbour = obj;
+                    eNeighbour = neighbourGO;
                     break;
                 case Direction.SE:
-                    seNeighbour = obj;
+                    seNeighbour = neighbourGO;
                     break;
                 case Direction.SW:
-                    swNeighbour = obj;
+                    swNeighbour = neighbourGO;
                     break;
                 case Direction.W:
-                    wNeighbour = obj;
+                    wNeighbour = neighbourGO;
                     break;
             }
             //Assure bidirectionality

@@ -38,8 +38,8 @@ public class FriendList : BaseBehaviour {
 
 		// The list is seeded with statuses already known to the matchmaker, so friends who came
 		// online before this list existed still appear.
-		foreach (KeyValuePair<string, FriendRow.Status> statuses in MatchmakerClient.Instance.FriendStatuses) {
-			ChangeFriendStatus(statuses.Key, statuses.Value);
+		foreach (KeyValuePair<string, FriendRow.Status> friendStatus in MatchmakerClient.Instance.FriendStatuses) {
+			ChangeFriendStatus(friendStatus.Key, friendStatus.Value);
 		}
 	}
 	protected virtual void Update() {

@@ -55,8 +55,8 @@ public class FriendRow : BaseBehaviour {
 		statusText.color = active ? Color.green : Color.yellow;
 		// All images under the button are tinted, so child icons grey out too.
 		Image[] graphics = challengeButton.GetComponentsInChildren<Image>();
-		foreach (Image i in graphics) {
-			i.color = active ? Color.white : Color.grey;
+		foreach (Image image in graphics) {
+			image.color = active ? Color.white : Color.grey;
 		}
 		challengeButton.interactable = active;
 	}

@@ -59,7 +59,7 @@ public class TornadoSkill : CustomRangeSkill {
         for (int i = 0; i < characters.Count; i++)
             movementCoroutines.Add(MovementUtils.Move(characters[i].gameObject, destinations[i].transform.position));
         
-        ParallelCoroutine p = new ParallelCoroutine(movementCoroutines);
-        yield return p.Run(avatar);
+        ParallelCoroutine parallelMoves = new ParallelCoroutine(movementCoroutines);
+        yield return parallelMoves.Run(avatar);
     }
 }
