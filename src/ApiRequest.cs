@@ -57,8 +57,7 @@ public abstract class ApiRequest
 
     private IEnumerator SendCoroutine(MonoBehaviour sender, HandleResultsDelegate onResponse = null, HandleErroDelegate onError = null)
     {
-        string apiAddress = ApiAddress;
-        string address = apiAddress + NodeAddress;
+        string address = ApiAddress + NodeAddress;
         WWW request;
 
         switch (RequestMethod)

@@ -176,7 +176,7 @@ public class Board : BaseNetworkBehaviour
     /// <summary>
     /// The size shrinks as the screen gets wider: 16:9 gives about 12.01 and 4:3 about 14.54.
     /// </summary>
-    private float CameraSize {  get { return (float)Screen.width/(float)Screen.height*-5.68f + 22.11f;  } }
+    private float CameraSize {  get { return (float)Screen.width/Screen.height*-5.68f + 22.11f;  } }
 
     //return prefab based on local var match type
     private GameObject ModeControllerPrefab
@@ -207,12 +207,11 @@ public class Board : BaseNetworkBehaviour
     /// </summary>
     private float MaxCameraHDelta {
         get {
-            var cameraSize = this.CameraSize*1.5f;
-            var maxCameraWidth = cameraSize * Screen.width / Screen.height;
+            var maxCameraSize = this.CameraSize*1.5f;
+            var maxCameraWidth = maxCameraSize * Screen.width / Screen.height;
             var currentCameraSize = Camera.main.orthographicSize;
             var currentCameraWidth = currentCameraSize * Screen.width / Screen.height;
-            var delta = maxCameraWidth-currentCameraWidth;
-            return delta;
+            return maxCameraWidth-currentCameraWidth;
         }
     }
 
@@ -223,10 +222,9 @@ public class Board : BaseNetworkBehaviour
     private float MaxCameraVDelta
     {
         get {
-            var cameraSize = this.CameraSize*1.5f;
+            var maxCameraSize = this.CameraSize*1.5f;
             var currentCameraHeight = Camera.main.orthographicSize;
-            var delta = cameraSize - currentCameraHeight;
-            return delta;
+            return maxCameraSize - currentCameraHeight;
         }
     }
 
@@ -638,7 +636,7 @@ public class Board : BaseNetworkBehaviour
      * TARGET RPCS
      */
     [TargetRpc]
-    private void TargetOnPlayerRegistered(NetworkConnection a, Vector2 position)
+    private void TargetOnPlayerRegistered(NetworkConnection target, Vector2 position)
     {
         // The camera sits one unit above the position and at z = -10, in front of the sprites. The
         // pan limits stay centred on the unshifted position.
@@ -649,7 +647,7 @@ public class Board : BaseNetworkBehaviour
     }
 
     [TargetRpc]
-    private void TargetEnemyAvailableRankedPicks(NetworkConnection a, string ids, bool myTurn)
+    private void TargetEnemyAvailableRankedPicks(NetworkConnection target, string ids, bool myTurn)
     {
         // ids is a JSON array of ints. Picks are appended and never cleared here.
         var json = JSON.Parse(ids);
@@ -662,19 +660,19 @@ public class Board : BaseNetworkBehaviour
     }
 
     [TargetRpc]
-    private void TargetOnCharacterBanned(NetworkConnection a, int id, bool me, bool myTurn)
+    private void TargetOnCharacterBanned(NetworkConnection target, int id, bool me, bool myTurn)
     {
         PickBanController.Instance.OnCharacterBanned(id, me, myTurn);
     }
 
     [TargetRpc]
-    private void TargetOnCharacterPicked(NetworkConnection a, int id, bool me, bool myTurn)
+    private void TargetOnCharacterPicked(NetworkConnection target, int id, bool me, bool myTurn)
     {
         PickBanController.Instance.OnCharacterPicked(id, me, myTurn);
     }
 
     [TargetRpc]
-    private void TargetOnGameFinished(NetworkConnection a, string matchType, int ratingChange, int gold)
+    private void TargetOnGameFinished(NetworkConnection target, string matchType, int ratingChange, int gold)
     {
         // Only ranked matches show the rating change. Other types show a win when ratingChange is
         // positive, so zero counts as a loss.

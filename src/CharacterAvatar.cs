@@ -111,7 +111,7 @@ public class CharacterAvatar : ClientAvatar
 		{
 			int division = (int)character.Health.Value / stepSize;
 			int correctedValue = (division + 1) * stepSize;
-			float ratio = (float)correctedValue / character.Health.Value;
+			float ratio = correctedValue / character.Health.Value;
 			float decimals = ratio - Mathf.Floor(ratio);
 
 			//achtung: zeigt nur einen rest an
@@ -135,8 +135,7 @@ public class CharacterAvatar : ClientAvatar
 
         // The UI starts hidden and is only activated by Show. The skill menu is wired here, before
         // Character is assigned.
-        GameObject charUI = Instantiate(PrefabContainer.Instance.characterUI, transform);
-        characterUI = charUI.GetComponent<CharacterUI>();
+        characterUI = Instantiate(PrefabContainer.Instance.characterUI, transform).GetComponent<CharacterUI>();
 
         characterUI.transform.localPosition = Vector2.zero;
 

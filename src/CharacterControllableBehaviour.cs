@@ -87,8 +87,7 @@ public class CharacterControllableBehaviour : MouseOverControllableBehaviour {
         // The menu toggles only when the release lands on this object. The broadcast lets other
         // characters close their menus.
         if (eventData.pointerCurrentRaycast.gameObject == gameObject) {
-            bool val = !skillMenu.gameObject.activeSelf;
-            skillMenu.gameObject.SetActive(val);
+            skillMenu.gameObject.SetActive(!skillMenu.gameObject.activeSelf);
             Messenger<CharacterSkillsController>.Broadcast(ClientGameActions.SKILL_MENU_OPENED, skillMenu);
         }
     }

@@ -79,7 +79,7 @@ public class CharacterSkillsController : BaseBehaviour
             // already stands for it.
             if (characterAvatar.Character != null && characterAvatar.Character.Trait is ApplyEffectTrait && i == 0)
                 continue;
-            ((GameObject) Instantiate(effectButtonPrefab, effectsGrid)).GetComponent<EffectButtonController>().Effect =
+            Instantiate(effectButtonPrefab, effectsGrid).GetComponent<EffectButtonController>().Effect =
                 effects[i];
         }
     }

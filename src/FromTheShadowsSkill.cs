@@ -77,8 +77,7 @@ public class FromTheShadowsSkill : Skill
     [ClientRpc]
     private void RpcUpdateClientSide(GameObject field)
     {
-        var c = this.UpdateClientSide(this.Caster.Avatar, field);
-        ClientAnimator.Instance.EnqueueSkillAnimation(c, this.Name);
+        ClientAnimator.Instance.EnqueueSkillAnimation(this.UpdateClientSide(this.Caster.Avatar, field), this.Name);
     }
 
     [Client]

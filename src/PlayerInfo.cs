@@ -28,7 +28,7 @@ public class PlayerInfo : BaseBehaviour
         set
         {
             ratingRanked = value;
-            if (value > (Tier + 1) * 200 && Tier < 5)
+            if (value > (Tier + 1) * 200 && Tier < RankedUtils.HighestTier)
             {
                 Tier++;
             }

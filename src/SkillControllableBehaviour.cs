@@ -139,7 +139,7 @@ public class SkillControllableBehaviour : ControllableBehaviour {
         } else if (skill.CooldownLeft > 0) {
             cooldownText.text = skill.CooldownLeft.ToString();
             // Fill shows the share of cooldown left. For example, 2 of 4 turns fills half.
-            overlay.fillAmount = ((float)skill.CooldownLeft / (float)skill.Cooldown);
+            overlay.fillAmount = ((float)skill.CooldownLeft / skill.Cooldown);
         } else if (!skill.IsCastable()) {
             cooldownText.text = string.Empty;
             // Not castable for a reason other than cooldown: the overlay covers the whole icon.

@@ -45,8 +45,7 @@ public class StealthDashSkill : Skill
     [ClientRpc]
     private void RpcUpdateClientSide(GameObject field)
     {
-        var c = this.UpdateClientSide(field);
-        ClientAnimator.Instance.EnqueueSkillAnimation(c, this.Name);
+        ClientAnimator.Instance.EnqueueSkillAnimation(this.UpdateClientSide(field), this.Name);
     }
 
     [Client]
