@@ -356,14 +356,7 @@ public class Board : BaseNetworkBehaviour
         CharacterData character = Instantiate(prefab.gameObject).GetComponent<CharacterData>();
         character.GetComponent<OwnedNetworkBehaviour>().OwnerPlayer = owner;
         character.Field = field;
-        if (owner.connectionToClient != null)
-        {
-            NetworkServer.SpawnWithClientAuthority(character.gameObject, owner.connectionToClient);
-        }
-        else
-        {
-            NetworkServer.Spawn(character.gameObject);
-        }
+        character.SpawnOwned(character.gameObject);
         return character;
     }
 

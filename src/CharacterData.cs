@@ -724,7 +724,12 @@ public class CharacterData : BoardNetworkBehaviour
         return SpawnOwned(go);
     }
 
-    private GameObject SpawnOwned(GameObject go)
+    /// <summary>
+    /// Spawns the object with the client authority of this character's owner where the owner has a
+    /// client; the character itself is spawned this way too.
+    /// </summary>
+    [Server]
+    public GameObject SpawnOwned(GameObject go)
     {
         PlayerOnline ownerPlayer = OwnerPlayer;
         if (ownerPlayer != null && ownerPlayer.connectionToClient != null)
